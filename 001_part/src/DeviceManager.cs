@@ -272,7 +272,7 @@ public class DeviceManager : MonoBehaviour {
 			
 			//move the SGAMESLOGO up a bit so it's not so squished
 			Vector3 newLogoPos = new Vector3(327.3521f, 347f, .1582222f);
-			localHomemanager.galleDexLogo.transform.localPosition = newLogoPos;
+			localHomemanager.sGamesLogo.transform.localPosition = newLogoPos;
 			
 		}else if(thisDevice == DeviceManager.deviceTypes.iphone4){
 			
@@ -289,7 +289,7 @@ public class DeviceManager : MonoBehaviour {
 		}else{
 			//IPADS
 			Vector3 newGalleDexLogoSize = new Vector3(.38f, .38f, .38f);
-			tk2dSprite galleDexLogoSprite = localHomemanager.galleDexLogo.GetComponent<tk2dSprite>();
+			tk2dSprite galleDexLogoSprite = localHomemanager.sGamesLogo.GetComponent<tk2dSprite>();
 			galleDexLogoSprite.scale = newGalleDexLogoSize;
 			
 		

@@ -434,7 +434,6 @@ public class FlyAlive : MonoBehaviour {
 
 		if (localLevelManager.levelCurrActive && flyActive && !localFlyMood.isReactingToGravity)
 		{
-			lastAction = "flybrain";
 			StopAllCoroutines();
 			
 			//reset parent!

@@ -247,7 +247,8 @@ public class LevelManager : MonoBehaviour
 			
 			// Per the log text, a qualityLevel above 1 is the low-quality path. That path keeps
 			// the furless tarantula, destroys the fur one and drops both projectors. Slot 2 of
-			// spiderIndexArray is overwritten so SetHeroSpider never reaches a destroyed object.
+			// spiderIndexArray and the tarantula species' hero are overwritten below so
+			// SetHeroSpider never reaches a destroyed object.
 			if (localDeviceManager.qualityLevel > 1)
 			{
 				heroSpiderTarantula = heroSpiderTarantulaNoFur;
@@ -301,6 +302,7 @@ public class LevelManager : MonoBehaviour
 				Resources.UnloadUnusedAssets();
 			}
 			
+			localSpiderSwitcher.spiderSpeciesScriptArray[2].heroSpiderScript = heroSpiderTarantula;
 			localSpiderSwitcher.localLevelManager = this;
 			// The main spider has to be switched before the small spiders are activated and the
 			// screen points are built, so heroSpider already holds the saved species.
@@ -858,9 +860,8 @@ public class LevelManager : MonoBehaviour
 	
 	/// <summary>
 	/// A random edge point is returned if it is more than minDistToRanEdgeSpot (5) from currPos.
-	/// Otherwise the pick moves three slots clockwise. A shifted index past the end gives Length
-	/// minus index, which is never above zero, so it becomes slot 0. For example, 10 becomes 13,
-	/// then -1, then 0.
+	/// Otherwise the pick moves three slots clockwise. A shifted index past the end wraps around to
+	/// the start. For example, 10 becomes 13, then 1.
 	/// </summary>
 	public Vector3 ReturnRanEdgePos(Vector3 currPos)
 	{
@@ -877,7 +878,7 @@ public class LevelManager : MonoBehaviour
 			
 			if (randomArrayLocTemp >= screenEdgeV3Array.Length)
 			{
-				int reducedValue = screenEdgeV3Array.Length - randomArrayLocTemp;
+				int reducedValue = randomArrayLocTemp - screenEdgeV3Array.Length;
 				
 				//patch if there's a vector outside the box
 				if (reducedValue < 0)
@@ -897,7 +898,7 @@ public class LevelManager : MonoBehaviour
 	
 	/// <summary>
 	/// This follows the same rule as ReturnRanEdgePos over the 9 inner points with a distance of 3.
-	/// For example, 7 becomes 10, then -1, then 0 (the centre).
+	/// For example, 7 becomes 10, then 1.
 	/// </summary>
 	public Vector3 ReturnRanInnerPos(Vector3 currPos)
 	{
@@ -913,7 +914,7 @@ public class LevelManager : MonoBehaviour
 			
 			if (randomArrayLocTemp >= screenInnerV3Array.Length)
 			{
-				int reducedValue = screenInnerV3Array.Length - randomArrayLocTemp;
+				int reducedValue = randomArrayLocTemp - screenInnerV3Array.Length;
 				
 				//patch if there's a vector outside the box
 				if (reducedValue < 0)

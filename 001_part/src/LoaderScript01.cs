@@ -300,118 +300,118 @@ public class LoaderScript01 : MonoBehaviour {
         		mainLogoAnim01.Play("EN01");
         		mainLogoAnim02.Play("EN02");
         		
+        		adjustFuzzDotSize = 1.1f;
         		RemapGodRayLocalPos(godRaysNull01);
         		
-        		adjustFuzzDotSize = 1.1f;
         	break;
         	case("FR"):
         		Debug.Log("FR");
         		mainLogoAnim01.Play("FR01");
         		mainLogoAnim02.Play("FR02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull03);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("ES"):
         		Debug.Log("ES");
         		mainLogoAnim01.Play("ES01");
         		mainLogoAnim02.Play("ES02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull02);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("RU"):
         		Debug.Log("RU");
         		mainLogoAnim01.Play("RU01");
         		mainLogoAnim02.Play("RU02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull07);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("DE"):
         		Debug.Log("DE");
         		mainLogoAnim01.Play("DE01");
         		mainLogoAnim02.Play("DE02");
         		
-        		RemapGodRayLocalPos(godRaysNull04);
-
         		// German uses a dust size of 0.2, far below the others.
         		adjustFuzzDotSize = 0.2f;
+        		RemapGodRayLocalPos(godRaysNull04);
+
         	break;
         	case("TR"):
         		Debug.Log("TR");
         		mainLogoAnim01.Play("TR01");
         		mainLogoAnim02.Play("TR02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull05);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("IT"):
         		Debug.Log("IT");
         		mainLogoAnim01.Play("IT01");
         		mainLogoAnim02.Play("IT02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull02);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("ZH"):
         		Debug.Log("ZH");
         		mainLogoAnim01.Play("ZH01");
         		mainLogoAnim02.Play("ZH02");
         		
+        		adjustFuzzDotSize = 1.4f;
         		RemapGodRayLocalPos(godRaysNull08);
         		
-        		adjustFuzzDotSize = 1.4f;
         	break;
         	case("QU"):
         		Debug.Log("QU");
         		mainLogoAnim01.Play("QU01");
         		mainLogoAnim02.Play("QU02");
         		
+        		adjustFuzzDotSize = 1.4f;
         		RemapGodRayLocalPos(godRaysNull08);
         		
-        		adjustFuzzDotSize = 1.4f;
         	break;
         	case("KO"):
         		Debug.Log("KO");
         		mainLogoAnim01.Play("KO01");
         		mainLogoAnim02.Play("KO02");
         		
+        		adjustFuzzDotSize = 0.7f;
         		RemapGodRayLocalPos(godRaysNull10);
         		
-        		adjustFuzzDotSize = 0.7f;
         	break;
         	case("PT"):
         		Debug.Log("PT");
         		mainLogoAnim01.Play("PT01");
         		mainLogoAnim02.Play("PT02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull09);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	case("JA"):
         		Debug.Log("JA");
         		mainLogoAnim01.Play("JA01");
         		mainLogoAnim02.Play("JA02");
         		
+        		adjustFuzzDotSize = 1.3f;
         		RemapGodRayLocalPos(godRaysNull06);
         		
-        		adjustFuzzDotSize = 1.3f;
         	break;
         	case("TH"):
         		Debug.Log("TH");
         		mainLogoAnim01.Play("TH01");
         		mainLogoAnim02.Play("TH02");
         		
+        		adjustFuzzDotSize = 1.2f;
         		RemapGodRayLocalPos(godRaysNull11);
         		
-        		adjustFuzzDotSize = 1.2f;
         	break;
         	
         	default:
@@ -419,9 +419,9 @@ public class LoaderScript01 : MonoBehaviour {
         		mainLogoAnim01.Play("EN01");
         		mainLogoAnim02.Play("EN02");
         		
+        		adjustFuzzDotSize = 1f;
         		RemapGodRayLocalPos(godRaysNull01);
         		
-        		adjustFuzzDotSize = 1f;
         	break;
         	
         }

@@ -232,7 +232,7 @@ public class PanelHome : MonoBehaviour, IPanelInterface {
 	public void SetHomeButtonTo01 ()
 	{
 		PlayButtonSetToPlay = true;
-		playbuttonWindUpAudio02.Play ();
+		playbuttonWindUpAudio01.Play ();
 				
 		// ez animation part
 		if (ezAnimRot != null) {

@@ -67,12 +67,7 @@ public class PanelSettings : MonoBehaviour, IPanelInterface
 	private bool toggleSpiderSoundsBeingTouched = false;
 	
 	private bool toggleWaitTimerJustHit = false;
-	/// <summary>
-	/// Starts true while every other BeingTouched flag starts false, so the first drag event on the
-	/// timer toggle is read as a continuing drag and compares against a zero previous position
-	/// instead of recording a start point.
-	/// </summary>
-	private bool toggleWaitTimerBeingTouched = true;
+	private bool toggleWaitTimerBeingTouched = false;
 	
 	private bool toggleMenuSoundJustHit = false;
 	private bool toggleMenuSoundBeingTouched = false;
@@ -933,8 +928,6 @@ public class PanelSettings : MonoBehaviour, IPanelInterface
 	
 	public void ActivateWarning02()
 	{
-		// On this device the second warning is never shown and the toggles stay unlocked.
-		if(localDeviceManager.thisDevice != DeviceManager.AVAILABLE_DEVICES.TIVO_30) // 30 doesn't support background music
 		{
 			HomeManager.midGuiProcess = true;
 		

@@ -159,6 +159,7 @@ public class PhotoLoadScreen : MonoBehaviour {
 
 	
 	public void CallRotationPrompt() {
+		StartCoroutine(StartRotationPrompt());
 	}
 	private IEnumerator StartRotationPrompt() {
 		//display rotate choices -- rotate and ok buttons

@@ -119,7 +119,7 @@ public class PhotoSizer : MonoBehaviour {
 		
 	/// <summary>
 	/// Reads width and height as big-endian 32-bit values from bytes 16 to 23, where a PNG file's
-	/// IHDR chunk stores them; files shorter than 24 bytes leave zeros.
+	/// IHDR chunk stores them; files shorter than 24 bytes leave zeros. Then sizes the photo by them.
 	/// </summary>
 	public void PrintSizePhoto(string imagePath) {
 		byte[] bitDepth = new byte[24];
@@ -144,6 +144,7 @@ public class PhotoSizer : MonoBehaviour {
 		height |= bitDepth[23];
 		UnityEngine.Debug.Log("NEW SIZE PNG\nWidth: " + width + "\nHeight: " + height);
 		photoSizerStatus = "NEW SIZE PNG\nWidth: " + width.ToString() + "\nHeight: " + height.ToString();
+		SizeThePhoto(width, height, imagePath);
 	}
 
 }

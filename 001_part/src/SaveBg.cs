@@ -290,7 +290,7 @@ public class SaveBg : MonoBehaviour {
 		
 		Debug.Log("**********NUM ORIGINAL BGS: "+localSaver.numActiveOriginalBackgrounds +" NUM PHOTOBGS: "+localSaver.currNumPhotoBgs+" *************");
 		
-		if(((localSaver.numActiveOriginalBackgrounds > 1) && localSaver.currNumPhotoBgs <= 0) || ((localSaver.numActiveOriginalBackgrounds <= 0) && localSaver.currNumPhotoBgs > 1)){
+		if(localSaver.numActiveOriginalBackgrounds + localSaver.currNumPhotoBgs > 1){
 			localEventManager.FireTurnOffDeleteButtonsEvt(false);	
 		}else{//If there's 1 or less bgs
 			localEventManager.FireTurnOffDeleteButtonsEvt(true);	

@@ -213,10 +213,9 @@ public class Saver : MonoBehaviour
 				hdQualBgs = false;
 			}
 
-			// These warnings are never loaded, so each session warns again even though both flags
-			// are saved.
-			hasWarnedHdQual = false;
-			hasWarnedGiantSpiders = false;
+			// Each warning shows once across launches; a missing key means it has not shown yet.
+			hasWarnedHdQual = ES2.Exists(thisSave + "hasWarnedHdQual") && ES2.Load<bool>(thisSave + "hasWarnedHdQual");
+			hasWarnedGiantSpiders = ES2.Exists(thisSave + "hasWarnedGiantSpiders") && ES2.Load<bool>(thisSave + "hasWarnedGiantSpiders");
 
 			if(ES2.Exists(thisSave + "unlockedBlackWidow"))
 			{
@@ -467,15 +466,11 @@ public class Saver : MonoBehaviour
 	//============================== Saving below ========================--
 	public void Save()
 	{
-		// Saves requested before the loader reports fullLoaded are dropped, not queued. This
-		// includes the Save called from the initializers during Start if loading is not finished.
-		if(loaderScript.fullLoaded)
-		{
-			// Stopping all coroutines cancels any pending save, so a burst of calls produces one
-			// write about 3 seconds after the last call.
-			StopAllCoroutines(); // THIS WILL STOP COROUTINES THAT WON'T BE NEEDED INSTEAD OF RE-STARTING COROUTINE
-			StartCoroutine(SaveLoop01());
-		}
+		// Stopping all coroutines cancels any pending save, so a burst of calls produces one
+		// write about 3 seconds after the last call. A save requested before the loader reports
+		// fullLoaded (such as the initializers' during Start) waits in SaveLoop02 until it does.
+		StopAllCoroutines(); // THIS WILL STOP COROUTINES THAT WON'T BE NEEDED INSTEAD OF RE-STARTING COROUTINE
+		StartCoroutine(SaveLoop01());
 	}
 
 	// MAKES SURE AT LEAST minSecondsBetweenSaves HAVE PASSED BETWEEN SAVES TO MAIN TAIN SPEED
@@ -489,9 +484,9 @@ public class Saver : MonoBehaviour
 	public void SaveLoop02()
 	{
 		
-		// Writes only if more than minSecondsBetweenSaves passed since the last write. Otherwise
-		// it waits another full interval and checks again.
-		if(Time.time - timeLastSave > minSecondsBetweenSaves)
+		// Writes only once the loader is fully loaded and more than minSecondsBetweenSaves passed
+		// since the last write. Otherwise it waits another full interval and checks again.
+		if(loaderScript.fullLoaded && Time.time - timeLastSave > minSecondsBetweenSaves)
 		{
 			StopAllCoroutines();
 			ActuallySave();

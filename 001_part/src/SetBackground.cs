@@ -289,11 +289,13 @@ public class SetBackground : MonoBehaviour {
 
   /// <summary>
   /// Called by the Etcetera plugin with the chosen file; the path is kept for loading and for
-  /// deleting on the next pick.
+  /// deleting on the next pick, and the import screen and the sizing start on it.
   /// </summary>
   void imagePickerChoseImage(string imagePath) {
     this.validImagePick = true;
     this.imagePath = imagePath;
+    localPhotoLoadScreen.ImportPhoto();
+    localPhotoSizer.PrintSizePhoto(imagePath);
   }
 
 
@@ -364,7 +366,7 @@ public class SetBackground : MonoBehaviour {
 
 		// Photos within 0.8 to 1.25 aspect are treated as squarish and sized as horizontal,
 		// whatever the caller passed.
-		if ((heightOfPhoto/widthOfPhoto < 1.25f) && (widthOfPhoto/heightOfPhoto > .8f)) {
+		if ((widthOfPhoto/heightOfPhoto < 1.25f) && (widthOfPhoto/heightOfPhoto > .8f)) {
 			Debug.Log("THIS IS A SQUARISH PHOTO");
 			photoBackgroundScript.SizePhotoSqPhotoBackground();
 			isHorizontalPic = true;

@@ -196,7 +196,7 @@ public class Spider : MonoBehaviour {
         // The small spider keeps its prefab collider sizes and speeds on every device.
         if (!isSmallSpider)
         {
-            if (localDeviceManager.thisDevice == DeviceRes.iPad)
+            if (localDeviceManager.thisDevice == DeviceManager.deviceTypes.ipad)
             {
                 // iPad shrinks colliders and edge cushions to 0.6x and walk speeds by
                 // ipad2SizeWalkSpeedAdjust. For example, the off-screen cushion goes from 5 to 3
@@ -1774,7 +1774,6 @@ public class Spider : MonoBehaviour {
             ezAnimPos.Stop();
         }
 
-        lastAction = "stop all coroutines 04";
         StopAllCoroutines();
         localSpiderbutton.StopAllCoroutines();
         ignoreAnimEvents = true;

@@ -149,7 +149,6 @@ void Start ()
             isBeingFlicked = false;
             localSpiderScript.EndGravity();
             localSpiderScript.currDoingShakeLoop = false;
-            localSpiderScript.lastAction = "being dragged";
 
                 //Special case if the spider is in mid jump attack!
             if (localSpiderScript.lastAction == "Jump Attacking")

@@ -39,6 +39,11 @@ public class SpiderShadow : MonoBehaviour
     }
 	
 
+    void Update()
+    {
+        fadeShadowBasedOnZDelta();
+    }
+
     IEnumerator GrabStartPos()
     {
         // The start position is read again after 1.5 s, so the resting depth is where the shadow
