@@ -1,11 +1,12 @@
 // The LEVEL scene: the coordinate camera at the origin looking along +z (LevelManager's screen points
-// lie on the plane z = 10 in front of it) and the 3D Scene Cam 6 units behind it, the lights, the scene root that LevelManager moves in and
-// out (the fly, the colliders, the first-run hint, the projectors), the walls at the screen's edges,
-// the hero spiders of the five species (the tarantula in its fur and no-fur variants), the pool of
-// five small spiders carrying all five species, the screen button, the start-timer button, the four
-// corner buttons, GravityManager and LevelManager. Objects are made in the order their Starts must
-// run: the heroes' HookUpHeroSpider fills SpiderSpecies.heroSpiderScript before LevelManager's Start
-// switches to the saved species. The clips' lengths and end events drive the spiders and the fly.
+// lie on the plane z = 10 in front of it) and the 3D Scene Cam 6 units behind it, the lights, the
+// scene root that LevelManager moves in and out (the fly, the colliders, the first-run hint, the
+// projectors), the walls at the screen's edges, the hero spiders of the five species (the tarantula
+// in its fur and no-fur variants), the pool of five small spiders carrying all five species, the
+// screen button, the start-timer button, the four corner buttons, GravityManager and LevelManager.
+// Objects are made in the order their Starts must run: the heroes' HookUpHeroSpider fills
+// SpiderSpecies.heroSpiderScript before LevelManager's Start switches to the saved species. The
+// clips' lengths and end events drive the spiders and the fly.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -66,8 +67,8 @@ namespace Host
 			for (int i = 0; i < 6; i++)
 			{
 				Vector3 size = WallSize(wallAt[i], 2f * halfW, 2f * halfH);
-				walls[i] = Wall("wall" + wallNames[i], colliders, new Vector3(0f, 0f, SpiderDepth) + wallAt[i], size, null);
-				safety[i] = Wall("wallSafety" + wallNames[i], offScreen, new Vector3(0f, 0f, SpiderDepth) + wallAt[i] * 2f, size * 2f, null);
+				walls[i] = Wall("wall" + wallNames[i], colliders, new Vector3(0f, 0f, SpiderDepth) + wallAt[i], size);
+				safety[i] = Wall("wallSafety" + wallNames[i], offScreen, new Vector3(0f, 0f, SpiderDepth) + wallAt[i] * 2f, size * 2f);
 			}
 			GameObject offFront = Kit.Obj("offscreen_wall_front", colliders, 0.4384311f, 6.550655f, -2.75f);
 			Kit.Box(offFront, 4f * halfW, 4f * halfH, 0.2f);
@@ -201,12 +202,11 @@ namespace Host
 		}
 
 		/// <summary>A box wall placed in world units for the level's active position.</summary>
-		static GameObject Wall(string name, GameObject parent, Vector3 worldWhenActive, Vector3 size, string tag)
+		static GameObject Wall(string name, GameObject parent, Vector3 worldWhenActive, Vector3 size)
 		{
 			GameObject g = Kit.Obj(name, parent);
 			g.transform.position = worldWhenActive;
 			Kit.Box(g, size.x, size.y, size.z);
-			if (tag != null) g.tag = tag;
 			return g;
 		}
 

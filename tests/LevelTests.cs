@@ -68,6 +68,8 @@ public class LevelTests
 		return s.hasEntered && !s.currGravity && !s.currDead && !s.midEntryAttack && s.lastAction != "Jump Attacking" && !s.localSpiderbutton.isBeingDragged;
 	}
 
+	static readonly string[] BrainActions = { "Walk To RanSpot", "Walk to Ran Backwards", "Rotate to Ran Spot", "Idle" };
+
 	static void NoLevelExceptions()
 	{
 		string[] ours = { "LevelManager", "Spider", "ScreenButton", "CornerButton", "GravityManager", "Fly", "TriggerDetection", "AlterWalkPitch", "HookUpHeroSpider", "SmallerSpider" };
@@ -89,7 +91,7 @@ public class LevelTests
 		HashSet<string> seen = Watch(25f, () => hero.lastAction);
 		Assert.Contains("Flailing", seen);
 		Assert.Contains("Flip From Flail", seen);
-		Assert.True(seen.Intersect(new[] { "Walk To RanSpot", "Walk to Ran Backwards", "Rotate to Ran Spot", "Idle" }).Count() >= 2, string.Join(", ", seen));
+		Assert.True(seen.Intersect(BrainActions).Count() >= 2, string.Join(", ", seen));
 		Assert.False(Harness.Find<tk2dSprite>("BlackTransition").renderer.enabled);
 		NoLevelExceptions();
 	}
@@ -498,6 +500,7 @@ public class LevelTests
 		Assert.False(hero.localSpiderbutton.isBeingDragged);
 		Assert.True(hero.currGravity);
 		Pointer("SpiderButton_default", POINTER_INFO.INPUT_EVENT.RELEASE, ScreenOf(hero));
+		Assert.True(Watch(12f, () => hero.lastAction).Overlaps(BrainActions));
 
 		// a flick in the next jump attack falls straight into the flail, without the flip
 		Assert.True(WaitUntil(() => Settled(hero), 15f));
@@ -515,6 +518,19 @@ public class LevelTests
 		HashSet<string> anims = Watch(1f, () => Anim(hero));
 		Assert.Contains("flail", anims);
 		Assert.DoesNotContain("fliptoflail", anims);
+		NoLevelExceptions();
+	}
+
+	[Fact]
+	public void AHeroScaredOutOfItsEntryJumpAttackGoesOnByItsBrain()
+	{
+		LevelManager level = Play();
+		Spider hero = level.heroSpider;
+		Assert.True(WaitUntil(() => hero.lastAction == "Jump Attacking", 5f));
+		Assert.True(World.Tap("ScreenButton"));
+		Assert.Equal("TryToEscape02", hero.lastAction);
+		Assert.False(hero.midEntryAttack);
+		Assert.True(Watch(40f, () => hero.lastAction).Overlaps(BrainActions));
 		NoLevelExceptions();
 	}
 

@@ -118,7 +118,7 @@ public class PanelSelect : MonoBehaviour, IPanelInterface {
 		dotSprite.scale = dotLargeSize;
 		dotSprite.color = dotOnColor;
 		
-		Debug.Log ("BRING IN: Credits");
+		Debug.Log ("BRING IN: Select");
 		panelIsActive = true;
 		
 		StartCoroutine (WaitThenAutoScroll ());
@@ -136,7 +136,7 @@ public class PanelSelect : MonoBehaviour, IPanelInterface {
 	//--------------------------------------------------------------------------------------------
 	public void DeactivatePanel ()
 	{
-		Debug.Log ("DISMISS: Credits");
+		Debug.Log ("DISMISS: Select");
 		panelIsActive = false;
 		
 		dotSprite.gameObject.transform.localPosition = dotSmallPos;

@@ -1022,6 +1022,7 @@ public class Spider : MonoBehaviour {
         if (!currGravity && hasFirstTimeEntered)
         {
             lastAction = "Try To Escape";
+            midEntryAttack = false;
 			
             audioSource_walk.Stop();
             audioSource_walk.loop = false;

@@ -163,6 +163,7 @@ void Start ()
 				isBeingDragged = false;
 				isBeingFlicked = false;
                 localSpiderScript.SpiderAnim3D("fliptoflail", 4f, false);
+                localSpiderScript.midEntryAttack = false;
                 localSpiderScript.ActivateGravity();
 
             }
