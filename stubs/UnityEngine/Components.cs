@@ -192,13 +192,15 @@ namespace UnityEngine
 		{
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+			Vector3 position = transform.position, scale = transform.lossyScale;
+			Quaternion rotation = transform.rotation;
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 corner = new Vector3(
 					center.x + size.x * ((i & 1) == 0 ? -0.5f : 0.5f),
 					center.y + size.y * ((i & 2) == 0 ? -0.5f : 0.5f),
 					center.z + size.z * ((i & 4) == 0 ? -0.5f : 0.5f));
-				Vector3 w = transform.TransformPoint(corner);
+				Vector3 w = position + rotation * Vector3.Scale(scale, corner);
 				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
 				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
 			}
@@ -270,9 +272,10 @@ namespace UnityEngine
 			List<KeyValuePair<BoxCollider, BoxCollider>> entered = new List<KeyValuePair<BoxCollider, BoxCollider>>();
 			for (int i = 0; i < n; i++)
 			{
-				for (int j = i + 1; j < n; j++)
+				if (!boxes[i].isTrigger) continue;
+				for (int j = 0; j < n; j++)
 				{
-					if (!boxes[i].isTrigger && !boxes[j].isTrigger) continue;
+					if (j == i || (boxes[j].isTrigger && j < i)) continue;
 					if (boxes[i].gameObject == boxes[j].gameObject) continue;
 					bool overlap = min[i].x <= max[j].x && max[i].x >= min[j].x
 						&& min[i].y <= max[j].y && max[i].y >= min[j].y

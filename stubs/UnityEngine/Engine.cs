@@ -44,7 +44,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> pendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
-		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static readonly HashSet<long> overlapping = new HashSet<long>();
 		static int building;
 		static readonly List<GameObject> built = new List<GameObject>();
@@ -146,9 +146,11 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
-			string key = type.FullName + "." + name + "/" + parameterCount;
+			Dictionary<string, MethodInfo> ofType;
+			if (!methodCache.TryGetValue(type, out ofType)) methodCache[type] = ofType = new Dictionary<string, MethodInfo>();
+			string key = parameterCount == 0 ? name : name + "/" + parameterCount;
 			MethodInfo found;
-			if (methodCache.TryGetValue(key, out found)) return found;
+			if (ofType.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -156,7 +158,7 @@ namespace UnityEngine
 					if (m.Name == name && m.GetParameters().Length == parameterCount) { found = m; break; }
 				}
 			}
-			methodCache[key] = found;
+			ofType[key] = found;
 			return found;
 		}
 
