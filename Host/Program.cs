@@ -39,7 +39,7 @@ namespace Host
 			Console.Error.WriteLine(problem);
 			Console.Error.WriteLine("usage: dotnet run --project Game.csproj -- [--device NAME] [--data DIR] [--photo FILE]");
 			Console.Error.Write("devices:");
-			foreach (Device d in Device.All) Console.Error.Write(" " + d.Name);
+			foreach (Device d in Device.All) Console.Error.Write(" " + d.Name + " (quality " + d.QualityLevel + ")");
 			Console.Error.WriteLine();
 			return 2;
 		}

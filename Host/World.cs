@@ -47,13 +47,13 @@ namespace Host
 		}
 
 		/// <summary>One pointer event on the EZ GUI control of the active object; false (and a printed reason) if refused.</summary>
-		internal static bool Pointer(string name, POINTER_INFO.INPUT_EVENT evt, float x, float y)
+		internal static bool Pointer(string name, POINTER_INFO.INPUT_EVENT evt, float x, float y, bool quiet = false)
 		{
 			GameObject target = GameObject.Find(name);
 			string refusal;
 			if (target == null) refusal = "no active object named " + name;
 			else if (EZInput.Deliver(target, evt, new Vector3(x, y, 0f), out refusal)) return true;
-			Engine.WriteLog("INPUT REFUSED: " + evt + " on " + name + ": " + refusal);
+			if (!quiet) Engine.WriteLog("INPUT REFUSED: " + evt + " on " + name + ": " + refusal);
 			return false;
 		}
 
@@ -62,9 +62,10 @@ namespace Host
 			if (!Pointer(name, POINTER_INFO.INPUT_EVENT.PRESS, x, y)) return false;
 			for (int i = 0; i < TapHoldFrames; i++) Engine.Step();
 			// lifting the finger over the control: the tap, then the release (the order every
-			// handler of the game reads right: none takes the tap for a new press)
+			// handler of the game reads right: none takes the tap for a new press); a control the
+			// tap itself switched off doesn't get the release, and that is no news
 			Pointer(name, POINTER_INFO.INPUT_EVENT.TAP, x, y);
-			Pointer(name, POINTER_INFO.INPUT_EVENT.RELEASE, x, y);
+			Pointer(name, POINTER_INFO.INPUT_EVENT.RELEASE, x, y, true);
 			return true;
 		}
 

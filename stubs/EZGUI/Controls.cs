@@ -239,7 +239,6 @@ public class UISlider : UIControl
 
 	public float Value
 	{
-		get { return current; }
 		set { SetValue(value); }
 	}
 

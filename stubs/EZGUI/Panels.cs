@@ -23,8 +23,6 @@ public class UIPanelManager : MonoBehaviour
 
 	internal int CurrentIndex { get { return currentIndex; } }
 
-	internal UIPanel CurrentPanel { get { return currentIndex >= 0 && currentIndex < panels.Count ? panels[currentIndex] : null; } }
-
 	public void MoveForward()
 	{
 		if (panels.Count > 0) Show((currentIndex + 1) % panels.Count);

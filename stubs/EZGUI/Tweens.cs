@@ -242,16 +242,6 @@ public class AnimateScale : EZAnimation
 	internal override float[] Read() { return Floats(target.localScale); }
 	internal override void Write(float[] v) { target.localScale = ToVector3(v); }
 
-	public static AnimateScale Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float duration)
-	{
-		return Do(sub, mode, dest, interp, duration, 0f, null, null);
-	}
-
-	public static AnimateScale Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float duration, float delay)
-	{
-		return Do(sub, mode, dest, interp, duration, delay, null, null);
-	}
-
 	public static AnimateScale Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float duration, float delay,
 		CompletionDelegate startDel, CompletionDelegate del)
 	{
@@ -316,19 +306,6 @@ internal static class EZTweens
 		}
 		running.RemoveAll(a => !a.running);
 		running.Add(anim);
-	}
-
-	/// <summary>The tweens still running (for tests).</summary>
-	internal static List<EZAnimation> Running
-	{
-		get { running.RemoveAll(a => !a.running); return new List<EZAnimation>(running); }
-	}
-
-	/// <summary>Drops every tween (a new world).</summary>
-	internal static void Clear()
-	{
-		foreach (EZAnimation a in running) a.running = false;
-		running.Clear();
 	}
 
 	static void Step()

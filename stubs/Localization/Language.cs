@@ -27,14 +27,6 @@ public static class Language
 	/// <summary>Where the strings are read from; the build copies 001_part/data to data/ beside the program.</summary>
 	internal static string FilePath = Path.Combine(AppContext.BaseDirectory, "data", "Languages.txt");
 
-	/// <summary>The device's language: what CurrentLanguage gives before any switch. English
-	/// unless the host sets it.</summary>
-	internal static LanguageCode DeviceLanguage
-	{
-		get { return deviceLanguage; }
-		set { deviceLanguage = value; }
-	}
-
 	/// <summary>Back to the device's language, with the strings read again from the file.</summary>
 	internal static void Reset()
 	{

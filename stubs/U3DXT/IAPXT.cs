@@ -37,9 +37,6 @@ namespace U3DXT.iOS.IAP
 		public static event EventHandler<EventArgs> RestorationCompleted;
 		public static event EventHandler<U3DXTErrorEventArgs> RestorationFailed;
 
-		/// <summary>The product IDs the game registered with Init, for the host and the tests.</summary>
-		internal static IList<string> Products { get { return products.AsReadOnly(); } }
-
 		/// <summary>Makes the store treat the product as bought. For tests only: nothing in the game,
 		/// the host or a start option calls it.</summary>
 		internal static void RecordPurchaseForTest(string productID)

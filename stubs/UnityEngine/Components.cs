@@ -16,7 +16,7 @@ namespace UnityEngine
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 
 		/// <summary>The materials as the scene assigned them (no instances made).</summary>
-		internal Material[] sharedMaterials { get { return slots; } set { slots = value; } }
+		internal Material[] sharedMaterials { set { slots = value; } }
 
 		/// <summary>Per-renderer instances, named "... (Instance)", made on first read.</summary>
 		public Material[] materials
@@ -224,7 +224,6 @@ namespace UnityEngine
 		/// <summary>A kinematic body is moved only by code and keeps no velocity.</summary>
 		public bool isKinematic
 		{
-			get { return kinematic; }
 			set { kinematic = value; if (value) velocity = Vector3.zero; }
 		}
 		public bool useGravity = true;

@@ -48,8 +48,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string persistentDataPath { get { return Engine.DataPath; } }
-
 		/// <summary>Runs the scene builder registered under that name at the start of the next frame.</summary>
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Engine.LoadAsync(levelName); }
 

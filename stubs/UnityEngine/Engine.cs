@@ -31,7 +31,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
-		public bool isDone { get { return done; } }
 	}
 
 	/// <summary>The running world. Not part of the engine's own surface: the host and tests call it.</summary>

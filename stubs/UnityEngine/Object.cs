@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -44,7 +43,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return this == (other as Object); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -67,8 +65,6 @@ namespace UnityEngine
 			components.Add(t);
 			Engine.Register(this);
 		}
-
-		public GameObject() : this("New Game Object") { }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -143,12 +139,11 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider collider { get { return go.collider; } }
@@ -180,14 +175,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-			if (m == null) { Debug.Log("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
-		}
-
-		/// <summary>Stops only the coroutines started by that name on this behaviour.</summary>
+		/// <summary>Stops only the coroutines started by that name on this behaviour, as the engine does: one
+		/// started from an IEnumerator, as every coroutine here is, goes on.</summary>
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
@@ -231,7 +220,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
