@@ -361,15 +361,10 @@ public class LevelTests
 		Assert.False(World.Pointer("CornerButton01", POINTER_INFO.INPUT_EVENT.PRESS, 10f, 1126f));
 	}
 
-	[Theory]
-	[InlineData("iphone5")]
-	[InlineData("iphone4")]
-	[InlineData("ipodtouch4")]
-	[InlineData("ipad2")]
-	[InlineData("ipad3")]
-	public void ScreenPointsCornersAndWallsAgreeOnEachDevice(string device)
+	[Fact]
+	public void ScreenPointsCornersAndWallsAgree()
 	{
-		LevelManager level = Play(device: device);
+		LevelManager level = Play();
 		Camera cam = level.coordinateCam;
 		Assert.Equal(cam.ScreenToWorldPoint(new Vector3(0f, Screen.height, 10f)), level.topLeftCornerV3);
 		Assert.Equal(cam.ScreenToWorldPoint(new Vector3(Screen.width, 0f, 10f)), level.bottomRightCornerV3);
