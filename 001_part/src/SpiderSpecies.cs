@@ -61,12 +61,7 @@ public class SpiderSpecies : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 		}
 		SetLockState(ReadSavedUnlock());
-		
-		if(localSaver.currentSpeciesEnum == thisSpeciesIndex){
-			buttonSprite.color = activeColor;
-		}else{
-			buttonSprite.color = inactiveColor;
-		}
+		MakeButtonInactiveUnlessThisOne(localSaver.currentSpeciesEnum);
 	}
 	
 	bool ReadSavedUnlock () {

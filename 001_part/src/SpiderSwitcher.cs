@@ -33,15 +33,8 @@ public class SpiderSwitcher : MonoBehaviour {
 	private EventManager localEventManager;
 	
 	void Start () {
-		FindManagers();
-	}
-	
-	// LevelManager may switch the spider before this object's Start has run
-	void FindManagers () {
-		if(localSaver == null){
-			localSaver = GameObject.Find("Saver").GetComponent<Saver>();
-			localEventManager = GameObject.Find("EventManager").GetComponent<EventManager>();
-		}
+		localSaver = GameObject.Find("Saver").GetComponent<Saver>();
+		localEventManager = GameObject.Find("EventManager").GetComponent<EventManager>();
 	}
 	
 	/// <summary>
@@ -50,8 +43,6 @@ public class SpiderSwitcher : MonoBehaviour {
 	/// </summary>
 	public void SwitchMainSpider(SpeciesEnum species){
 		Debug.Log("SWITCH MAIN SPIDER TO " + species);
-		
-		FindManagers();
 		
 		currentlySelectedSpecies = (int)species;
 		localSaver.currentSpeciesEnum = (int)species;

@@ -259,6 +259,9 @@ namespace UnityEngine
 	/// <summary>The plain physics step: forces, then trigger overlaps that begin.</summary>
 	static class PhysicsStep
 	{
+		/// <summary>The pairs of colliders overlapping at the last step.</summary>
+		internal static readonly HashSet<long> overlapping = new HashSet<long>();
+
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody r in Engine.AllOf<Rigidbody>()) r.Integrate(dt);
@@ -283,11 +286,11 @@ namespace UnityEngine
 					long a = Math.Min(boxes[i].id, boxes[j].id), b = Math.Max(boxes[i].id, boxes[j].id);
 					long key = a * 1000003L + b;
 					now.Add(key);
-					if (!Engine.Overlapping.Contains(key)) entered.Add(new KeyValuePair<BoxCollider, BoxCollider>(boxes[i], boxes[j]));
+					if (!overlapping.Contains(key)) entered.Add(new KeyValuePair<BoxCollider, BoxCollider>(boxes[i], boxes[j]));
 				}
 			}
-			Engine.Overlapping.Clear();
-			Engine.Overlapping.UnionWith(now);
+			overlapping.Clear();
+			overlapping.UnionWith(now);
 			foreach (KeyValuePair<BoxCollider, BoxCollider> pair in entered)
 			{
 				Engine.SendToObject(pair.Key.gameObject, "OnTriggerEnter", pair.Value);

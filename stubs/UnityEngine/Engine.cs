@@ -44,7 +44,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> pendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
-		static readonly HashSet<long> overlapping = new HashSet<long>();
 		static int building;
 		static readonly List<GameObject> built = new List<GameObject>();
 		static readonly HashSet<GameObject> builtSet = new HashSet<GameObject>();
@@ -68,8 +67,6 @@ namespace UnityEngine
 		public static iPhoneGeneration Generation = iPhoneGeneration.iPhone5;
 		public static Vector3 Acceleration = new Vector3(0f, 0f, -1f);
 		public static string DataPath = ".";
-
-		public static float Time { get { return (float)time; } }
 
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 
@@ -116,7 +113,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) ScheduleDestroy(g);
 			ProcessDestroys();
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingStart.Clear();
-			pendingLoads.Clear(); overlapping.Clear(); built.Clear(); builtSet.Clear(); building = 0;
+			pendingLoads.Clear(); PhysicsStep.overlapping.Clear(); built.Clear(); builtSet.Clear(); building = 0;
 			time = 0; frameCount = 0; deltaTime = 0;
 			Log.Clear(); Exceptions.Clear();
 			Acceleration = new Vector3(0f, 0f, -1f);
@@ -445,7 +442,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static HashSet<long> Overlapping { get { return overlapping; } }
 	}
 
 	/// <summary>Instantiate's copy of a hierarchy: serialized fields copied, references inside remapped.</summary>
