@@ -105,7 +105,7 @@ public class LevelTests
 		{
 			int before = Harness.CountLogged("SPAWN SMALL SPIDER");
 			Engine.Step();
-			if (Harness.CountLogged("SPAWN SMALL SPIDER") > before) spawnTimes.Add(Engine.Time);
+			if (Harness.CountLogged("SPAWN SMALL SPIDER") > before) spawnTimes.Add(Time.time);
 		}
 		Assert.Equal(3, spawnTimes.Count);
 		for (int i = 1; i < 3; i++) Assert.InRange(spawnTimes[i] - spawnTimes[i - 1], 0.13f, 0.17f);
