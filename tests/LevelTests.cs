@@ -305,6 +305,23 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void LeavingBeforeTheStartTapEndsTheLevelAndHomeComesBack()
+	{
+		LevelManager level = Play(spiders: 3, afterTap: true);
+		World.Wait(1f);
+		Assert.True(World.Pointer("CornerButton03", POINTER_INFO.INPUT_EVENT.PRESS, 630f, 10f));
+		Assert.True(World.Pointer("CornerButton04", POINTER_INFO.INPUT_EVENT.PRESS, 10f, 10f));
+		World.Wait(3f);
+		HomeManager home = Harness.Find<HomeManager>("HomeManager");
+		Assert.False(level.levelCurrActive || HomeManager.midGuiProcess);
+		Assert.True(home.isOnHomeScreen && home.homeCamera.enabled);
+		Assert.True(World.Tap("PlayButton"));
+		World.Wait(0.5f);
+		Assert.True(level.levelCurrActive);
+		NoLevelExceptions();
+	}
+
+	[Fact]
 	public void FirstRunTourEndsWithTheCongratulationsThatStartAPlay()
 	{
 		Harness.Launch();

@@ -726,9 +726,11 @@ public class LevelManager : MonoBehaviour
 		{
 			// Each small spider is handed back to the pool through its SmallerSpider script. The
 			// loop count comes from the saver, so it assumes the saver has not changed since
-			// StartScene sized smallSpiderArray.
+			// StartScene sized smallSpiderArray. A slot that holds no spawned spider yet (the level
+			// was left before the start tap or the staggered spawn) is passed over.
 			for (int i=0; i < localSaver.numberOfSpiders - 1; i++)
 			{
+				if (smallSpiderArray[i] == null) continue;
 				Debug.Log("about to destroy smallspiderarray# " + i);
 				Debug.Log("spider is " + smallSpiderArray[i].gameObject.name);
 				
