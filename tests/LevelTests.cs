@@ -235,6 +235,23 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ATiltTumblesTheHeroWithinTheWallsAndItCarriesOn()
+	{
+		LevelManager level = Play(timer: 2);
+		Spider hero = level.heroSpider;
+		Assert.True(WaitUntil(() => level.localGravityManager.spiderGravityActive && Settled(hero), 30f));
+		World.Tilt(0.8f, -0.4f, -0.4f);
+		HashSet<string> seen = Watch(2f, () => hero.lastAction);
+		World.Tilt(0f, 0f, -1f);
+		Assert.Contains("Flailing", seen);
+		List<Vector3> points = new List<Vector3>();
+		Assert.True(WaitUntil(() => { points.Add(ScreenOf(hero)); return Settled(hero) && BrainActions.Contains(hero.lastAction); }, 20f));
+		Assert.All(points, p => Assert.True(p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height, p.ToString()));
+		Assert.True(points.Max(p => p.x) > 0.75f * Screen.width);
+		NoLevelExceptions();
+	}
+
+	[Fact]
 	public void TheFlyLivesByItsMoodsAndLeavesWhenTheHeroEnters()
 	{
 		LevelManager level = Play(timer: 10);

@@ -1,7 +1,8 @@
 // Stand-in for the engine's built-in components (UnityEngine): Renderer and Material, textures,
 // Camera, Light, colliders and Rigidbody with the plain physics of the design (forces moved by an
-// Euler step, trigger overlaps of box colliders, no collision response), AudioSource and the legacy
-// Animation with clip events. Nothing is drawn and nothing is heard.
+// Euler step, trigger overlaps of box colliders, and as the only collision response a solid body
+// that stops at solid boxes), AudioSource and the legacy Animation with clip events.
+// Nothing is drawn and nothing is heard.
 using System;
 using System.Collections.Generic;
 using SkiaSharp;
@@ -230,16 +231,49 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 f) { force = force + f; }
 
-		internal void Integrate(float dt)
+		internal void Integrate(float dt, List<BoxCollider> solid)
 		{
 			if (!kinematic)
 			{
 				Vector3 accel = force;
 				if (useGravity) accel = accel + new Vector3(0f, -9.81f, 0f);
 				velocity = velocity + accel * dt;
-				transform.position = transform.position + velocity * dt;
+				BoxCollider own = GetComponent<BoxCollider>();
+				if (own != null && own.enabled && !own.isTrigger) MoveAgainst(own, velocity * dt, solid);
+				else transform.position = transform.position + velocity * dt;
 			}
 			force = Vector3.zero;
+		}
+
+		/// <summary>The walls' work: the step is taken an axis at a time, and an axis whose part would
+		/// make the own box begin to overlap a solid box outside this object and its children is undone,
+		/// with the velocity along it. A box already overlapping when the step begins does not hold.</summary>
+		void MoveAgainst(BoxCollider own, Vector3 step, List<BoxCollider> solid)
+		{
+			List<BoxCollider> walls = solid.FindAll(b => !Within(b.transform) && !Overlap(own, b));
+			for (int k = 0; k < 3; k++)
+			{
+				Vector3 part = new Vector3(k == 0 ? step.x : 0f, k == 1 ? step.y : 0f, k == 2 ? step.z : 0f);
+				transform.position = transform.position + part;
+				if (!walls.Exists(b => Overlap(own, b))) continue;
+				transform.position = transform.position - part;
+				velocity = new Vector3(k == 0 ? 0f : velocity.x, k == 1 ? 0f : velocity.y, k == 2 ? 0f : velocity.z);
+			}
+		}
+
+		/// <summary>Whether t is this body's transform or one below it.</summary>
+		bool Within(Transform t)
+		{
+			for (; t != null; t = t.parent) if (t == transform) return true;
+			return false;
+		}
+
+		static bool Overlap(BoxCollider a, BoxCollider b)
+		{
+			Vector3 aMin, aMax, bMin, bMax;
+			a.WorldBox(out aMin, out aMax);
+			b.WorldBox(out bMin, out bMax);
+			return PhysicsStep.Overlap(aMin, aMax, bMin, bMax);
 		}
 
 		internal override void CopyTo(Component clone, Func<object, object> remap)
@@ -250,13 +284,14 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Never sent: the stand-in has no collision response.</summary>
+	/// <summary>Never sent: the only collision response is that a solid body stops at solid boxes.</summary>
 	public class Collision
 	{
 		public Vector3 relativeVelocity { get { return Vector3.zero; } }
 	}
 
-	/// <summary>The plain physics step: forces, then trigger overlaps that begin.</summary>
+	/// <summary>The plain physics step: forces (solid bodies stopped by solid boxes), then trigger
+	/// overlaps that begin.</summary>
 	static class PhysicsStep
 	{
 		/// <summary>The pairs of colliders overlapping at the last step.</summary>
@@ -264,9 +299,10 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody r in Engine.AllOf<Rigidbody>()) r.Integrate(dt);
-
 			List<BoxCollider> boxes = Engine.AllOf<BoxCollider>().FindAll(b => b.enabled);
+			List<BoxCollider> solid = boxes.FindAll(b => !b.isTrigger);
+			foreach (Rigidbody r in Engine.AllOf<Rigidbody>()) r.Integrate(dt, solid);
+
 			int n = boxes.Count;
 			Vector3[] min = new Vector3[n], max = new Vector3[n];
 			for (int i = 0; i < n; i++) boxes[i].WorldBox(out min[i], out max[i]);
@@ -279,10 +315,7 @@ namespace UnityEngine
 				{
 					if (j == i || (boxes[j].isTrigger && j < i)) continue;
 					if (boxes[i].gameObject == boxes[j].gameObject) continue;
-					bool overlap = min[i].x <= max[j].x && max[i].x >= min[j].x
-						&& min[i].y <= max[j].y && max[i].y >= min[j].y
-						&& min[i].z <= max[j].z && max[i].z >= min[j].z;
-					if (!overlap) continue;
+					if (!Overlap(min[i], max[i], min[j], max[j])) continue;
 					long a = Math.Min(boxes[i].id, boxes[j].id), b = Math.Max(boxes[i].id, boxes[j].id);
 					long key = a * 1000003L + b;
 					now.Add(key);
@@ -296,6 +329,11 @@ namespace UnityEngine
 				Engine.SendToObject(pair.Key.gameObject, "OnTriggerEnter", pair.Value);
 				Engine.SendToObject(pair.Value.gameObject, "OnTriggerEnter", pair.Key);
 			}
+		}
+
+		internal static bool Overlap(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax)
+		{
+			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
 		}
 	}
 
