@@ -20,13 +20,13 @@ public class BackgroundTests
 	static bool Shown(string name) { return GameObject.Find(name).renderer.enabled; }
 
 	/// <summary>A picture of that size, made for the test (the camera's picture).</summary>
-	static string Picture(int width, int height)
+	static string Picture(int width, int height, SKEncodedImageFormat format = SKEncodedImageFormat.Png)
 	{
-		string path = Path.Combine(Harness.NewDataFolder(), "picture_" + width + "x" + height + ".png");
+		string path = Path.Combine(Harness.NewDataFolder(), "picture_" + width + "x" + height + "." + format.ToString().ToLowerInvariant());
 		using (SKBitmap bitmap = new SKBitmap(width, height))
 		{
 			bitmap.Erase(new SKColor(90, 140, 200));
-			using (SKData png = SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Png, 100)) File.WriteAllBytes(path, png.ToArray());
+			using (SKData data = SKImage.FromBitmap(bitmap).Encode(format, 90)) File.WriteAllBytes(path, data.ToArray());
 		}
 		return path;
 	}
@@ -118,7 +118,8 @@ public class BackgroundTests
 
 		PhotoBackground photo = Photo;
 		Assert.Equal(0, photo.saveID);
-		Assert.Equal(60, photo.fullPhotoBG.renderer.material.mainTexture.width);
+		// the picker gives it at the iPhone 5's photo quality, 0.8
+		Assert.Equal(48, photo.fullPhotoBG.renderer.material.mainTexture.width);
 		Assert.Equal(0.75f * 1.5f, photo.fullPhotoBG.transform.localScale.x, 4);
 		Assert.Equal(180f, photo.photoPlaneThumb.transform.localEulerAngles.y, 3);
 		AssertActive(photo.thisBackground, "saveID0");
@@ -233,7 +234,7 @@ public class BackgroundTests
 		Assert.Equal(rotation, photo.photoPlaneSelect.transform.localEulerAngles);
 		Assert.Equal(rotation, photo.fullPhotoBG.transform.localEulerAngles);
 		Assert.Equal(fullScale, photo.fullPhotoBG.transform.localScale);
-		Assert.Equal(80, photo.photoPlaneThumb.renderer.material.mainTexture.width);
+		Assert.Equal(64, photo.photoPlaneThumb.renderer.material.mainTexture.width);
 		AssertActive(photo.thisBackground, "saveID0");
 		Assert.Equal(1, Saver.currNumPhotoBgs);
 		Assert.True(photo.deleteButton.collider.enabled);
@@ -244,6 +245,8 @@ public class BackgroundTests
 	public void PhotoSizeLimitResizePassesAndOrientation()
 	{
 		LaunchToBackgrounds();
+		// HD backgrounds on: the picker gives the picture at full size
+		Saver.hdQualBgs = true;
 		// a side of 1000 is within the limit: no resize; 1000/700 is horizontal, not squarish
 		string fits = Picture(1000, 700);
 		ImportUpToRotation(fits);
@@ -270,6 +273,26 @@ public class BackgroundTests
 		Assert.True(Harness.Logged("THIS IS A SQUARISH PHOTO"));
 		Assert.Equal(90f, Imported.photoPlaneSelect.transform.localEulerAngles.y, 3);
 		EndImport();
+		NoBgExceptions();
+	}
+
+	[Fact]
+	public void AJpegIsImportedAtThePhotoQualityOrInHd()
+	{
+		LaunchToBackgrounds("iphone5", null, Picture(1200, 800, SKEncodedImageFormat.Jpeg));
+		// HD off: 0.8 of each side, within the limit
+		ImportUpToRotation();
+		Assert.Equal(1.5f, Imported.fullPhotoBG.transform.localScale.x / Imported.fullPhotoBG.transform.localScale.z, 2);
+		EndImport();
+		Texture2D texture = ES2.Load<Texture2D>("saveID0theTexture");
+		Assert.Equal((960, 640), (texture.width, texture.height));
+		// HD on: the full size, then the resize pass below 1000
+		Saver.hdQualBgs = true;
+		ImportUpToRotation();
+		Assert.Equal(1.5f, Imported.fullPhotoBG.transform.localScale.x / Imported.fullPhotoBG.transform.localScale.z, 2);
+		EndImport();
+		texture = ES2.Load<Texture2D>("saveID1theTexture");
+		Assert.Equal((800, 533), (texture.width, texture.height));
 		NoBgExceptions();
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for Prime31 Etcetera's EtceteraBinding: the photo picker is the device's camera and
-// album and gives the picture the host was handed (--photo FILE or the photo FILE command);
+// album and gives the picture the host was handed (--photo FILE or the photo FILE command), scaled
+// by the photo quality the game asks for and written as PNG (the format PhotoSizer reads);
 // resizeImageAtPath resizes the file in place through SkiaSharp; the alert and the mail composer
 // print what they show.
 using System;
@@ -24,8 +25,10 @@ public static class EtceteraBinding
 		EtceteraManager.Reset();
 	}
 
-	/// <summary>Copies the pending picture into the data folder as picked_N with its extension, as a
-	/// picker does, and raises imagePickerChoseImage with that copy's path, at once.</summary>
+	/// <summary>Hands over the pending picture as the picker does: scaled by scaledToSize (each side
+	/// times it, truncated, at least 1 pixel) and written as PNG to picked_N.png in the data folder;
+	/// then raises imagePickerChoseImage with that file's path, at once. A missing file or one that
+	/// cannot be decoded is a cancelled pick.</summary>
 	public static void promptForPhoto(float scaledToSize, PhotoPromptType promptType)
 	{
 		Debug.Log("PHOTO PICKER (" + promptType + ", scaled to " + scaledToSize.ToString(CultureInfo.InvariantCulture) + ")");
@@ -39,16 +42,26 @@ public static class EtceteraBinding
 			Debug.Log("PHOTO PICKER: no file at " + PendingPhoto + "; the picker was cancelled");
 			return;
 		}
+		byte[] png;
+		SKEncodedImageFormat format;
+		using (SKBitmap source = Decode(File.ReadAllBytes(PendingPhoto), out format))
+		{
+			png = source == null ? null : Encode(source, (int)(source.Width * scaledToSize), (int)(source.Height * scaledToSize), SKEncodedImageFormat.Png);
+		}
+		if (png == null)
+		{
+			Debug.Log("PHOTO PICKER: " + PendingPhoto + " is not an image that can be decoded; the picker was cancelled");
+			return;
+		}
 		Directory.CreateDirectory(Engine.DataPath);
-		string extension = Path.GetExtension(PendingPhoto);
 		string copy;
 		do
 		{
 			pickCount++;
-			copy = Path.Combine(Engine.DataPath, "picked_" + pickCount.ToString(CultureInfo.InvariantCulture) + extension);
+			copy = Path.Combine(Engine.DataPath, "picked_" + pickCount.ToString(CultureInfo.InvariantCulture) + ".png");
 		} while (File.Exists(copy));
-		File.Copy(PendingPhoto, copy);
-		Debug.Log("PHOTO PICKER: chose " + PendingPhoto + " (copied to " + copy + ")");
+		File.WriteAllBytes(copy, png);
+		Debug.Log("PHOTO PICKER: chose " + PendingPhoto + " (written to " + copy + ")");
 		EtceteraManager.RaiseImagePickerChoseImage(copy);
 	}
 
@@ -56,52 +69,52 @@ public static class EtceteraBinding
 	/// written again as JPEG or PNG, whichever it was.</summary>
 	public static void resizeImageAtPath(string filePath, float width, float height)
 	{
-		int w = Math.Max(1, (int)width);
-		int h = Math.Max(1, (int)height);
 		if (filePath == null || !File.Exists(filePath))
 		{
 			Debug.Log("resizeImageAtPath: no file at " + filePath);
 			return;
 		}
-		byte[] bytes = File.ReadAllBytes(filePath);
+		byte[] encoded;
 		SKEncodedImageFormat format;
+		using (SKBitmap source = Decode(File.ReadAllBytes(filePath), out format))
+		{
+			if (format != SKEncodedImageFormat.Png) format = SKEncodedImageFormat.Jpeg;
+			encoded = source == null ? null : Encode(source, (int)width, (int)height, format);
+		}
+		if (encoded == null)
+		{
+			Debug.Log("resizeImageAtPath: could not decode or resize " + filePath);
+			return;
+		}
+		File.WriteAllBytes(filePath, encoded);
+		Debug.Log("resizeImageAtPath: " + filePath + " is now " + Math.Max(1, (int)width) + " x " + Math.Max(1, (int)height) + " (" + format + ")");
+	}
+
+	/// <summary>The decoded picture and the format it was in; null if no codec reads it.</summary>
+	static SKBitmap Decode(byte[] bytes, out SKEncodedImageFormat format)
+	{
+		format = SKEncodedImageFormat.Png;
 		using (SKData data = SKData.CreateCopy(bytes))
 		using (SKCodec codec = SKCodec.Create(data))
 		{
-			if (codec == null)
-			{
-				Debug.Log("resizeImageAtPath: " + filePath + " is not an image that can be decoded");
-				return;
-			}
-			format = codec.EncodedFormat == SKEncodedImageFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg;
+			if (codec == null) return null;
+			format = codec.EncodedFormat;
+			return SKBitmap.Decode(codec);
 		}
-		using (SKBitmap source = SKBitmap.Decode(bytes))
+	}
+
+	/// <summary>The picture at w x h pixels (each at least 1) in the format given; null if it fails.</summary>
+	static byte[] Encode(SKBitmap source, int w, int h, SKEncodedImageFormat format)
+	{
+		SKImageInfo info = new SKImageInfo(Math.Max(1, w), Math.Max(1, h), source.ColorType, source.AlphaType);
+		using (SKBitmap resized = source.Resize(info, new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.Linear)))
 		{
-			if (source == null)
+			if (resized == null) return null;
+			using (SKData encoded = resized.Encode(format, format == SKEncodedImageFormat.Jpeg ? 90 : 100))
 			{
-				Debug.Log("resizeImageAtPath: " + filePath + " is not an image that can be decoded");
-				return;
-			}
-			SKImageInfo info = new SKImageInfo(w, h, source.ColorType, source.AlphaType);
-			using (SKBitmap resized = source.Resize(info, new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.Linear)))
-			{
-				if (resized == null)
-				{
-					Debug.Log("resizeImageAtPath: could not resize " + filePath);
-					return;
-				}
-				using (SKData encoded = resized.Encode(format, format == SKEncodedImageFormat.Jpeg ? 90 : 100))
-				{
-					if (encoded == null)
-					{
-						Debug.Log("resizeImageAtPath: could not encode " + filePath + " as " + format);
-						return;
-					}
-					File.WriteAllBytes(filePath, encoded.ToArray());
-				}
+				return encoded == null ? null : encoded.ToArray();
 			}
 		}
-		Debug.Log("resizeImageAtPath: " + filePath + " is now " + w + " x " + h + " (" + format + ")");
 	}
 
 	public static bool isEmailAvailable()
