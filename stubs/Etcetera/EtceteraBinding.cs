@@ -43,8 +43,7 @@ public static class EtceteraBinding
 			return;
 		}
 		byte[] png;
-		SKEncodedImageFormat format;
-		using (SKBitmap source = Decode(File.ReadAllBytes(PendingPhoto), out format))
+		using (SKBitmap source = Decode(File.ReadAllBytes(PendingPhoto), out _))
 		{
 			png = source == null ? null : Encode(source, (int)(source.Width * scaledToSize), (int)(source.Height * scaledToSize), SKEncodedImageFormat.Png);
 		}

@@ -246,19 +246,29 @@ namespace UnityEngine
 		}
 
 		/// <summary>The walls' work: the step is taken an axis at a time, and an axis whose part would
-		/// make the own box begin to overlap a solid box outside this object and its children is undone,
-		/// with the velocity along it. A box already overlapping when the step begins does not hold.</summary>
+		/// make the own box begin to overlap a solid box outside this object and its children is left
+		/// out, with the velocity along it. A box already overlapping when the step begins does not hold.</summary>
 		void MoveAgainst(BoxCollider own, Vector3 step, List<BoxCollider> solid)
 		{
-			List<BoxCollider> walls = solid.FindAll(b => !Within(b.transform) && !Overlap(own, b));
+			Vector3 min, max;
+			own.WorldBox(out min, out max);
+			List<Vector3[]> walls = new List<Vector3[]>();
+			foreach (BoxCollider b in solid)
+			{
+				if (Within(b.transform)) continue;
+				Vector3 bMin, bMax;
+				b.WorldBox(out bMin, out bMax);
+				if (!PhysicsStep.Overlap(min, max, bMin, bMax)) walls.Add(new[] { bMin, bMax });
+			}
+			Vector3 moved = Vector3.zero;
 			for (int k = 0; k < 3; k++)
 			{
-				Vector3 part = new Vector3(k == 0 ? step.x : 0f, k == 1 ? step.y : 0f, k == 2 ? step.z : 0f);
-				transform.position = transform.position + part;
-				if (!walls.Exists(b => Overlap(own, b))) continue;
-				transform.position = transform.position - part;
-				velocity = new Vector3(k == 0 ? 0f : velocity.x, k == 1 ? 0f : velocity.y, k == 2 ? 0f : velocity.z);
+				Vector3 tried = moved + new Vector3(k == 0 ? step.x : 0f, k == 1 ? step.y : 0f, k == 2 ? step.z : 0f);
+				if (walls.Exists(w => PhysicsStep.Overlap(min + tried, max + tried, w[0], w[1])))
+					velocity = new Vector3(k == 0 ? 0f : velocity.x, k == 1 ? 0f : velocity.y, k == 2 ? 0f : velocity.z);
+				else moved = tried;
 			}
+			transform.position = transform.position + moved;
 		}
 
 		/// <summary>Whether t is this body's transform or one below it.</summary>
@@ -266,14 +276,6 @@ namespace UnityEngine
 		{
 			for (; t != null; t = t.parent) if (t == transform) return true;
 			return false;
-		}
-
-		static bool Overlap(BoxCollider a, BoxCollider b)
-		{
-			Vector3 aMin, aMax, bMin, bMax;
-			a.WorldBox(out aMin, out aMax);
-			b.WorldBox(out bMin, out bMax);
-			return PhysicsStep.Overlap(aMin, aMax, bMin, bMax);
 		}
 
 		internal override void CopyTo(Component clone, Func<object, object> remap)
