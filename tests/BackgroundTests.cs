@@ -135,6 +135,23 @@ public class BackgroundTests
 		Assert.False(Shown("RotateButton"));
 		Assert.Equal(1, Saver.currNumPhotoBgs);
 		Assert.Equal(new[] { 0 }, Saver.listActiveSaveIDs);
+
+		// the picture is gone when its texture is loaded: the import is cancelled while its texts
+		// show, and neither the later texts nor the rotation prompt come after it
+		int prompts = Harness.CountLogged("Rotation Prompt");
+		World.Tap("PlusButton");
+		for (int i = 0; i < 100 && Harness.CountLogged("NEW SIZE PNG") < 2; i++) World.Wait(0.1f);
+		File.Delete(Directory.GetFiles(Engine.DataPath, "picked_*.png").OrderBy(f => f).Last());
+		World.Wait(4f);
+		Assert.True(Harness.Logged("textureLoadFailed"));
+		for (int i = 0; i < 150; i++)
+		{
+			World.Wait(0.1f);
+			Assert.False(Shown("photoload_font02") || Shown("photoload_font03") || Shown("RotateButton") || Shown("photoload_loadbar_top"));
+		}
+		Assert.Equal(prompts, Harness.CountLogged("Rotation Prompt"));
+		Assert.True(Enabled("PlusButton") && !HomeManager.midGuiProcess);
+		Assert.Equal(1, Saver.currNumPhotoBgs);
 		NoBgExceptions();
 	}
 
@@ -256,11 +273,10 @@ public class BackgroundTests
 		Assert.Equal(90f, Imported.photoPlaneThumb.transform.localEulerAngles.y, 3);
 		EndImport();
 
-		// both sides over: the height's factor wins (1066 x 800), then a second pass (800 x 600)
+		// both sides over: the longer side's factor wins, one pass (800 x 600)
 		ImportUpToRotation(Picture(1600, 1200));
-		Assert.Equal(2, Harness.CountLogged("Running SizeThePhotoLoop"));
-		Assert.True(Harness.Logged("resizeImageAtPath: ") && Harness.Logged("is now 1066 x 800"));
-		Assert.True(Harness.Logged("is now 800 x 600"));
+		Assert.Equal(1, Harness.CountLogged("Running SizeThePhotoLoop"));
+		Assert.True(Harness.Logged("resizeImageAtPath: ") && Harness.Logged("is now 800 x 600"));
 		Assert.True(Harness.Logged("Pic size is now fine"));
 		Assert.False(Harness.Logged("THIS IS A SQUARISH PHOTO"));
 		string picked = Directory.GetFiles(Engine.DataPath, "picked_*.png").OrderBy(f => f).Last();

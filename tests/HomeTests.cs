@@ -179,6 +179,16 @@ public class HomeTests
 		Assert.True(hidden);
 		World.Wait(20f);
 		Assert.Equal(1f, Harness.Find<UIScrollList>("INSTRUCTIONSSCROLLLIST").ScrollPosition);
+
+		// a second after leaving, the hints stop blinking and stay shown, the group of two as well
+		Blink group = Harness.Find<Blink>("instructions_blink02");
+		Page("ArrowRight", 1);
+		World.Wait(1.5f);
+		for (int i = 0; i < 10; i++)
+		{
+			World.Wait(0.1f);
+			Assert.All(blink.blinkObjectsArray.Concat(group.blinkObjectsArray), arrow => Assert.True(arrow.renderer.enabled, arrow.name));
+		}
 	}
 
 	[Fact]

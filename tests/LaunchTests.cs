@@ -32,6 +32,19 @@ public class LaunchTests
 		Assert.Equal(10, Saver.timerSeconds);
 		Assert.Equal("EN", Saver.currLanguageCode);
 		Harness.NoExceptions();
+
+		// the DeviceManager object comes into the scene after the loader starts: the loader waits
+		// for it and loads Home once
+		Engine.EchoLog = false;
+		World.Start(Device.Named("iphone5"), data, null);
+		GameObject deviceManager = GameObject.Find("DeviceManager");
+		deviceManager.SetActiveRecursively(false);
+		World.Wait(4f);
+		deviceManager.SetActiveRecursively(true);
+		World.Wait(40f);
+		Assert.Equal(1, Harness.CountLogged("LOADING REGULAR REZ HOME"));
+		Assert.Equal(1, Harness.CountLogged("FULLY LOADED"));
+		Harness.NoExceptions();
 	}
 
 	[Fact]

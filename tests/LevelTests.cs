@@ -160,7 +160,8 @@ public class LevelTests
 		Assert.True(WaitUntil(() => Settled(hero) && ScreenOf(hero).x > 200f && ScreenOf(hero).x < 440f, 40f));
 		Vector3 at = ScreenOf(hero);
 		float x = hero.transform.position.x;
-		Pointer("ScreenButton", POINTER_INFO.INPUT_EVENT.PRESS, at - new Vector3(100f, 0f, 0f));
+		Vector3 pressed = level.coordinateCam.ScreenPointToRay(at - new Vector3(150f, 0f, 0f)).GetPoint(hero.transform.position.z);
+		Pointer("ScreenButton", POINTER_INFO.INPUT_EVENT.PRESS, at - new Vector3(150f, 0f, 0f));
 		Pointer("SpiderButton_default", POINTER_INFO.INPUT_EVENT.DRAG, at);
 		Engine.Step();
 		Assert.True(Harness.Logged("SPIDER FLICKED"));
@@ -168,6 +169,10 @@ public class LevelTests
 		Pointer("ScreenButton", POINTER_INFO.INPUT_EVENT.RELEASE, at);
 		World.Wait(0.6f);
 		Assert.True(hero.transform.position.x > x + 0.2f, x + " -> " + hero.transform.position.x);
+		// a quick flick pressed a little beyond the shortest flick distance (1) throws the spider
+		// about 0.6 of the press-to-spider distance, near the 0.6 at that distance itself
+		Assert.InRange(x - pressed.x, 1.2f, 2f);
+		Assert.InRange((hero.transform.position.x - x) / (x - pressed.x), 0.55f, 0.7f);
 		Assert.Equal(1, Harness.CountLogged("SPIDER FLICKED"));
 		Assert.False(hero.localSpiderbutton.isBeingDragged);
 		NoLevelExceptions();

@@ -129,14 +129,17 @@ public class Background : MonoBehaviour
 		Initialize();
 	}
 	
+	private bool subscribedToEvents;
+	
 	/// <summary>
-	/// Subscribing only when not deleted must stay mirrored in OnDisable; if isDeleted changes
-	/// while enabled, OnDisable skips the unsubscribe and the handlers stay attached.
+	/// Subscribes only when not deleted; subscribedToEvents tells OnDisable to detach the handlers
+	/// even if isDeleted changed while enabled.
 	/// </summary>
 	void OnEnable() {
 		// don't make a link back if this is a deleted bg (that's gone in the game)
 		if(!isDeleted)
 		{		
+			subscribedToEvents = true;
 			// set active event
 			EventManager.ResetBackgroundFlagsEvt += ResetBackgroundFlags;
 			EventManager.ActivateNewBackgroundEvt += SetActiveBackgrounds;
@@ -148,8 +151,9 @@ public class Background : MonoBehaviour
 	}
 	
 	void OnDisable() {
-		if(!isDeleted)
+		if(subscribedToEvents)
 		{
+		subscribedToEvents = false;
 		EventManager.ResetBackgroundFlagsEvt -= ResetBackgroundFlags;
 		EventManager.ActivateNewBackgroundEvt -= SetActiveBackgrounds;
 		EventManager.ActivatePhotoBgEvt -= PhotoBackgroundPicked;

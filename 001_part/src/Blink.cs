@@ -39,12 +39,16 @@ public class Blink : MonoBehaviour {
 			Debug.Log ("WARNING -- blinking script applied to zero objects");
 		}
 		
+		// a cycle already running is stopped so only one chain toggles the renderers
+		StopAllCoroutines();
 		StartCoroutine(BlinkLoop());
 	}
 	
 	public void StopBlink() {
 		// stop blinking
 		blinkActive = false;
+		// a cycle that is still waiting would hide the objects again, so it is stopped too
+		StopAllCoroutines();
 		
 		// make sure objects are back on
 		for(int i=0; i<blinkObjectsArray.Length; ++i) {
@@ -53,8 +57,8 @@ public class Blink : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each cycle starts a new coroutine instead of looping. StopBlink only stops the next cycle
-	/// from starting, so a cycle already waiting can still hide objects once more.
+	/// Each cycle starts a new coroutine instead of looping. StopBlink stops the cycle that is
+	/// waiting as well as the next one.
 	/// </summary>
 	IEnumerator BlinkLoop() {
 		if(blinkActive)

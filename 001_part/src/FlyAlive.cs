@@ -1243,10 +1243,9 @@ public class FlyAlive : MonoBehaviour {
 		
 		
 		Vector3 compensatedWorldDriftNullV3 = new Vector3(xPos, yPos, zPos);
-		// The corrected world point is passed through the fly's InverseTransformDirection before
-		// its x and y are used as the drift null's local target. z keeps the null's current local
-		// z.
-		Vector3 compensatedLocalDriftNullV3 = gameObject.transform.InverseTransformDirection(compensatedWorldDriftNullV3);
+		// The corrected world point is taken into the frame of the drift null's parent before its
+		// x and y are used as the null's local target. z keeps the null's current local z.
+		Vector3 compensatedLocalDriftNullV3 = flyDriftNull.transform.parent.InverseTransformPoint(compensatedWorldDriftNullV3);
 		
 		Vector3 finalTargetV3 = new Vector3(compensatedLocalDriftNullV3.x, compensatedLocalDriftNullV3.y, flyDriftNull.transform.localPosition.z);
 		
@@ -1730,8 +1729,9 @@ public class FlyAlive : MonoBehaviour {
 			float distanceUnit = 3f;  //break up the movement into smaller sequences per this distance
 			int breakMoveFactor = Random.Range(1, 4);  //this applys to how many times 1 unit trip the fly walks	
 			// For long walks, the number of steps is whole 3-unit spans times a factor of 1 to 3.
-			// For example, 7.5 units at factor 2 gives 2 × 2 = 4 steps of 1.875.
-			totalNumMoves = ((int)(distanceToFinalTarget / distanceUnit) * breakMoveFactor);
+			// For example, 7.5 units at factor 2 gives 2 × 2 = 4 steps of 1.875. A walk shorter
+			// than one span still takes one step.
+			totalNumMoves = Mathf.Max(1, (int)(distanceToFinalTarget / distanceUnit) * breakMoveFactor);
 		}
 		
 		float percentOfEachMove = (1f / totalNumMoves);

@@ -79,7 +79,8 @@ public class GodRay : MonoBehaviour {
 					adjustMaxYScale = godRayTriggerScript.adjustMaxYScale;
 					adjustMaxXScale = godRayTriggerScript.adjustMaxXScale;
 					
-					//reset
+					//reset, and stop a pulse still running from the last pass
+					StopAllCoroutines();
 					percentCounter = 0;
 					ParseTriggerSpeed(other);
 				}
@@ -113,7 +114,10 @@ public class GodRay : MonoBehaviour {
 		// Faster sweeps give bigger steps; the ray advances every 0.1 s, so at speed 5 the step is
 		// 0.1 and a pulse takes about 1 s.
 		percentIncrement = constValue * triggerSpeed;
-		StartCoroutine(IncrementGodRay());
+		// A trigger that did not move gives no step, and the pulse would never reach 1.
+		if (percentIncrement > 0) {
+			StartCoroutine(IncrementGodRay());
+		}
 	}
 		
 	

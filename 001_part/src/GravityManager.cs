@@ -128,8 +128,9 @@ public class GravityManager : MonoBehaviour {
 	public void CheckForDeviceMovement () {
 		
 		// A squared acceleration above 2.5 counts as a shake and always registers movement, even
-		// when the device is flat.
+		// when the device is flat; the face up/down test reads the shaken reading itself.
 		if (iPhoneInput.acceleration.sqrMagnitude > amountToShake) {
+			currAcceleration = Input.acceleration;
 			if (currAcceleration.z + 0.2f >= 1f || currAcceleration.z - 0.2f <= -1f) {
 				deviceCurrentlyLevel = true;
 			} else {

@@ -231,8 +231,8 @@ public GameObject homeSpider;
 	
 	public void PlayLevel(){
 		Debug.Log( "PlayLevel" );
-		// Play does nothing until FullyLoaded has found a LevelManager.
-		if( localLevelManager != null ){
+		// Play does nothing until FullyLoaded has found an initialised LevelManager.
+		if( levelIsLoaded ){
 			StartCoroutine( DeactivateHome() );
 		}
 	}

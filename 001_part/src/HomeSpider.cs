@@ -258,8 +258,9 @@ private HomeManager localHomeManager;
 	
 	
 	private IEnumerator DoAnimateRotation( Vector3 directionRotationV3 ){
-		// One short wait before starting the tween; a Stop called in that gap does not cancel it.
+		// One short wait before starting the tween; a stop called in that gap cancels it.
 		yield return new WaitForSeconds( .01f );
+		if( stopAllRotation ) yield break;
 		// A negative duration is passed through as it stands.
 		homeSpiderEZRotation = AnimateRotation.Do( spider3DObj, EZAnimation.ANIM_MODE.By, directionRotationV3, new EZAnimation.Interpolator(EZAnimation.linear), -rotateTime, 0f, null, null );
 		homeSpiderEZRotation.pingPong = false;

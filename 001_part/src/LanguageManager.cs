@@ -36,6 +36,7 @@ public class LanguageManager : MonoBehaviour {
 		localEventManager = GameObject.Find("EventManager").GetComponent<EventManager>();
 		localPanelSettings = GameObject.Find("PANEL_SETTINGS").GetComponent<PanelSettings>();
 		localLoaderScript = GameObject.Find("LoaderScript01").GetComponent<LoaderScript01>();
+		localSaver = GameObject.Find("Saver").GetComponent<Saver>();
 	
 		// new bring in code
 		startV3 = new Vector3(.5212485f, 1.7f, -12.95f);
@@ -57,9 +58,8 @@ public class LanguageManager : MonoBehaviour {
 	}
 
 	IEnumerator WaitThenFireSwitchLang() {
-		// Waits three seconds before reading the saved language, so Saver must exist by then; this
-		// is also when localSaver is first set, so SwitchLanguage called earlier has no Saver to
-		// use.
+		// Waits three seconds before reading the saved language, so the Saver has loaded it by
+		// then.
 		yield return new WaitForSeconds(3f);
 		localSaver = GameObject.Find("Saver").GetComponent<Saver>();
 		string savedCurrLang=localSaver.currLanguageCode;
@@ -115,9 +115,12 @@ public class LanguageManager : MonoBehaviour {
 
 	// button click for the back button
 	public void ClickBackButton() {
+		if (!HomeManager.midGuiProcess) {
+			HomeManager.midGuiProcess=true;
 			lastButtonBringINLangMast = false;
 			AnimatePosition.Do( langMasterGameObject, EZAnimation.ANIM_MODE.To, startV3,EZAnimation.quarticOut, 1.0f, 0f );
 			StartCoroutine(WaitThenEndGuiProcess());
+		}
 	}
 
 	// button click for the species info button

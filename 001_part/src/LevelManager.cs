@@ -1000,6 +1000,8 @@ public class LevelManager : MonoBehaviour
 			{
 				for (int i=0; i < smallSpiderArray.Length; i++)
 				{
+					// a slot the staggered spawn has not filled yet holds no spider
+					if (smallSpiderArray[i] == null) continue;
 					smallSpiderArray[i].SpiderTapScreenEscape();
 				}
 			}
@@ -1212,8 +1214,12 @@ public class LevelManager : MonoBehaviour
 	
 	private void EndFirstRun()
 	{
-
-		StartCoroutine(EndFirstRun02());
+		// The same flag as EndScene keeps a third corner from ending the first run twice.
+		if (currentlyEndingScene == false)
+		{
+			currentlyEndingScene = true;
+			StartCoroutine(EndFirstRun02());
+		}
 	}
 	
 	/// <summary>
@@ -1265,6 +1271,7 @@ public class LevelManager : MonoBehaviour
 				
 		localHomeManager.transform.position = localHomeManager.activeV3;
 		localHomeManager.homeCamera.enabled = true;
+		currentlyEndingScene = false;
 	}
 	
 	/// <summary>

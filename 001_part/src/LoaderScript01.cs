@@ -137,9 +137,9 @@ public class LoaderScript01 : MonoBehaviour {
 	/// </summary>
 	IEnumerator StartPreLoad() {//@this is just to make sure the devicemanager is finished before getting the correct quality so that we can modify the timing for the loadbar.
 		
-		// GameObject.Find returning null would throw here on GetComponent, before the null check
-		// below is reached.
-		localDeviceManager = GameObject.Find("DeviceManager").GetComponent(typeof(DeviceManager)) as DeviceManager;
+		// A DeviceManager object that is not in the scene yet leaves the manager null for the
+		// null check below.
+		localDeviceManager = GameObject.Find("DeviceManager") == null ? null : GameObject.Find("DeviceManager").GetComponent(typeof(DeviceManager)) as DeviceManager;
 		if(localDeviceManager != null){
 			if(localDeviceManager.qualityLevel > 1){//Two is Regular IPhone/Android
 				timeForFullLoadBar = timeForFullLoadBar + additionalTimeToChangeQual;//if we have to change the quality level then it will add time to the load (since that takes 5 or so seconds)
@@ -147,9 +147,10 @@ public class LoaderScript01 : MonoBehaviour {
 		}else{
 			yield return new WaitForSeconds(0.25f);
 			
-			// The retry starts a new coroutine, but this one still falls through to
-			// StartLoading01, so loading also begins from the failed pass.
+			// The retry starts a new coroutine, and this failed pass ends here, so loading begins
+			// only from the pass that found the manager.
 			LoopStartPreLoad();
+			yield break;
 		}
 
 		yield return null;

@@ -17,11 +17,12 @@ public static class U
 	public static float ReturnDistFromScreenEdge(GameObject gameObj, Camera cam, string NSEW) //NORTH SOUTH EAST WEST
 	{
 		Vector3 objXYZ = gameObj.transform.position;
-		// ScreenToWorldPoint reads z as depth from the camera, so both corners are projected using
-		// the object's z.
-		Vector3 topRightOfScreen = new Vector3(cam.pixelWidth, cam.pixelHeight, objXYZ.z); // Z Here is so we can get difference on X and Y
+		// ScreenToWorldPoint reads z as depth from the camera, so both corners are projected at
+		// the object's depth in front of the camera.
+		float objDepth = cam.WorldToScreenPoint(objXYZ).z;
+		Vector3 topRightOfScreen = new Vector3(cam.pixelWidth, cam.pixelHeight, objDepth); // Z Here is so we can get difference on X and Y
 		Vector3 topRightWorldPoint = cam.ScreenToWorldPoint(topRightOfScreen);
-		Vector3 bottomLeftOfScreen = new Vector3(0,0, objXYZ.z);
+		Vector3 bottomLeftOfScreen = new Vector3(0,0, objDepth);
 		Vector3 bottomLeftWorldPoint = cam.ScreenToWorldPoint(bottomLeftOfScreen);
 
 		float distFromSide = 0;
@@ -601,8 +602,8 @@ public static class U
 		{
 			if (secondNumGroupA < firstNumGroupA)
 			{
-				Debug.Log("RemapMe is outside (above) the sequence, clamping it to secondNumGroupA");
-				RemapMe = secondNumGroupA;
+				Debug.Log("RemapMe is outside (above) the sequence, clamping it to firstNumGroupA");
+				RemapMe = firstNumGroupA;
 			}
 		}
 

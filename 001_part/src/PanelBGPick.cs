@@ -95,6 +95,8 @@ public class PanelBGPick : MonoBehaviour, IPanelInterface{//@this script was cal
     
     public void StartWalkingSpider(){
 		Debug.Log("START SPIDER WALK");
+		// a delayed stop left from a dismissal within the last second would halt this walk
+		StopAllCoroutines();
 		//@this check is very important to all the corountines because they need an animation.  If we start another animation too early it can set this to null
 		if(currentWalkAnimation != null){
 			currentWalkAnimation.Play();

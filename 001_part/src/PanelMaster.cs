@@ -152,7 +152,10 @@ public class PanelMaster : MonoBehaviour {
 				
 				currentlyActivePanel = 0;
 				iPanelInterfaceArray [currentlyActivePanel].ActivatePanel ();
-				iPanelInterfaceArray [previouslyActivePanel].DeactivatePanel ();
+				// Home already showing is not dismissed right after being brought in.
+				if (previouslyActivePanel != currentlyActivePanel) {
+					iPanelInterfaceArray [previouslyActivePanel].DeactivatePanel ();
+				}
 
 				localPanelManager.BringIn (0);
 				

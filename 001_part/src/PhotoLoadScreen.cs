@@ -241,8 +241,8 @@ public class PhotoLoadScreen : MonoBehaviour {
 			//check initial rotation		
 			float origRotation = currPhotoBg.thisBackground.selectPreview.transform.localEulerAngles.y;		
 			// Reads the preview's y angle in 10-degree windows and steps to the next of four fixed
-			// orientations. Unity reports angles in 0 to 360, so the -5 lower bound only matters
-			// near 0.
+			// orientations. Unity reports angles in 0 to 360, so the S window also takes the
+			// angles just below 360.
 			if(origRotation <= 185f && origRotation >= 175f) {
 				UnityEngine.Debug.Log("Curr N Rotation");
 				Vector3 newRotationSetting = new Vector3(-90f, 0f, 0f);
@@ -252,7 +252,7 @@ public class PhotoLoadScreen : MonoBehaviour {
 				Vector3 newRotationSetting = new Vector3(0f, 90f, -90f);
 				DoRotation(newRotationSetting);
 				
-			} else if(origRotation <= 5f && origRotation >= -5f){
+			} else if((origRotation <= 5f && origRotation >= -5f) || origRotation >= 355f){
 				UnityEngine.Debug.Log("Curr S Rotation");
 				Vector3 newRotationSetting = new Vector3(90, 180f, 0f);
 				DoRotation(newRotationSetting);
@@ -264,13 +264,17 @@ public class PhotoLoadScreen : MonoBehaviour {
 				
 			}else {
 				UnityEngine.Debug.Log("ERROR!  Unknown original rotation.  Ending photo import");
-				EndPhotoImport();
+				// Ends as the OK button does: buttons hidden, preview restored, rotation saved.
+				currentlyInRotateProcess = false;
+				EndRotationPrompt();
 			}
-			// Reset even after EndPhotoImport in the else branch, which also re-enables the
-			// colliders it hid.
+			// The buttons come back only while a background is still in the prompt; the else
+			// branch above has ended it.
 			currentlyInRotateProcess = false;
-			rotateButton.collider.enabled = true;
-			rotateOkButton.collider.enabled = true;
+			if(currPhotoBg != null) {
+				rotateButton.collider.enabled = true;
+				rotateOkButton.collider.enabled = true;
+			}
 			UnityEngine.Debug.Log("Done rotating");
 		} else {
 			UnityEngine.Debug.Log("ignore input cuz already in rotate process");
@@ -289,6 +293,9 @@ public class PhotoLoadScreen : MonoBehaviour {
 		
 	public void CancelPhotoImport() {
 		currentlyCancelingPhotoImport = true;
+		// The delayed load bar, the staged texts and the rotation prompt that follows them are
+		// stopped, since EndPhotoImport clears the flag they would read.
+		StopAllCoroutines();
 		//hide load bars
 		loadbarBottomSprite.gameObject.renderer.enabled = false;
 		loadbarTopSprite.gameObject.renderer.enabled = false;

@@ -74,7 +74,8 @@ public class PhotoSizer : MonoBehaviour {
 	
 	/// <summary>
 	/// Scales by 0.8 * max / longest side. Example: 4000 x 3000 gives 0.2, so 800 x 600. When both
-	/// sides are over, the height check runs last and its factor wins.
+	/// sides are over, the height check reads the height the width's factor left, so the longer
+	/// side's factor wins.
 	/// </summary>
 	public IEnumerator SizeThePhotoLoop(long widthOfPhoto, long heightOfPhoto, string imagePath, float maxSize) {
 		UnityEngine.Debug.Log("Running SizeThePhotoLoop");
@@ -93,7 +94,7 @@ public class PhotoSizer : MonoBehaviour {
 			newWidthPhoto = widthPhotoFloat * sizeMultiplier;
 			newHeightPhoto = heightPhotoFloat * sizeMultiplier;
 		}
-		if(heightPhotoFloat > maxSize) {
+		if(newHeightPhoto > maxSize) {
 			UnityEngine.Debug.Log("resizing photo since height is too big");
 			photoSizerStatus = "resizing photo since height is too big";
 			sizeMultiplier = (0.8f * maxSize) / heightPhotoFloat;   //0.8f for safety

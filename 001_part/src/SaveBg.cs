@@ -40,15 +40,21 @@ public class SaveBg : MonoBehaviour {
 		
 		//Loop through all the posibilities and zap each photo planes save data if it exists
 		for(int i = 0; i<localSaver.maxNumPhotoBgs; i++){			
-			if(ES2.Exists("saveID"+i.ToString())){
-				Debug.Log("ZAPPING SAVE DATA for index "+i);
-				ES2.Delete("saveID"+i.ToString());
-				
-			}//if it exists, delete it
-			
+			DeleteSaveKeys("saveID"+i.ToString());
 			
 		}//for Loop
 	}//ZapSaveData()
+	
+	//A photo background is saved as the six keys SaveBackground writes; each one that exists is deleted
+	private void DeleteSaveKeys(string thisSaveID){
+		string[] keySuffixes = {"theTexture", "thumbSizeV3", "selectSizeV3", "fullSizeV3", "bgRotationV3", "thisIsTheCurrBackground"};
+		for(int k = 0; k<keySuffixes.Length; k++){
+			if(ES2.Exists(thisSaveID+keySuffixes[k])){
+				Debug.Log("ZAPPING SAVE DATA for "+thisSaveID+keySuffixes[k]);
+				ES2.Delete(thisSaveID+keySuffixes[k]);
+			}//if it exists, delete it
+		}
+	}//DeleteSaveKeys()
 	
 	
 	
@@ -142,10 +148,7 @@ public class SaveBg : MonoBehaviour {
 							// Record the list position so this ID is removed from
 							// listActiveSaveIDs after the loop.
 							listOfIndexesToZap.Add(i);							
-							if(ES2.Exists(thisSaveID)){
-								Debug.Log("ZAPPING SAVE DATA for "+thisSaveID);
-								ES2.Delete(thisSaveID);								
-							}//if it exists, delete it
+							DeleteSaveKeys(thisSaveID);
 						}else{
 														
 							Debug.Log("PhotoBg Load Step #1 OKAY TO MAKE BACKGROUND for list # "+i);
@@ -216,10 +219,7 @@ public class SaveBg : MonoBehaviour {
 							}else{
 								Debug.Log("ERROR-- loaded bg values are invalid. SKIPPING FILE where i is "+i);
 								listOfIndexesToZap.Add(i);
-								if(ES2.Exists(thisSaveID)){
-									Debug.Log("ZAPPING SAVE DATA for "+thisSaveID);
-									ES2.Delete(thisSaveID);								
-								}//if it exists, delete it
+								DeleteSaveKeys(thisSaveID);
 							}
 							
 							
@@ -233,10 +233,7 @@ public class SaveBg : MonoBehaviour {
 					}else{//Don't process onemore background load if we're already at the maximum number
 						Debug.Log("LOADED TOO MANY BACKGROUNDS.  ZAP listActiveSaveIDs index "+i);
 						string thisSaveID = "saveID"+localSaver.listActiveSaveIDs[i].ToString();
-						if(ES2.Exists(thisSaveID)){
-							Debug.Log("ZAPPING SAVE DATA for "+thisSaveID);
-							ES2.Delete(thisSaveID);								
-						}//if it exists, delete it
+						DeleteSaveKeys(thisSaveID);
 						
 						listOfIndexesToZap.Add(i);
 						
@@ -345,7 +342,7 @@ public class SaveBg : MonoBehaviour {
 			Debug.Log("ERROR!  Save data not found for deleting!");		
 			
 		}else{//if file doesn't exist or it is already deleted show error and skip.
-			ES2.Delete(thisSaveID);
+			DeleteSaveKeys(thisSaveID);
 		}//if file does exist
 		
 	}//DeleteSavedBackground()

@@ -25,6 +25,16 @@ public class Scroller : MonoBehaviour
 		Initialize();
 	}
 	
+	void OnEnable ()
+	{
+		// Start runs only once, so a scroller enabled again after OnDisable stopped it moves on
+		// from here.
+		if(initialized)
+		{
+			MoveMe();
+		}
+	}
+	
 	void OnDisable ()
 	{
 		if(EZAnim != null)

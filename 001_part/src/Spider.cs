@@ -140,17 +140,17 @@ public class Spider : MonoBehaviour {
         if (!firstTimeInitialized)
         {
             gameObject.layer = 9;
-            levelManager = GameObject.Find("LevelManager").GetComponent<LevelManager>();
+            levelManager = GameObject.Find("LevelManager") == null ? null : GameObject.Find("LevelManager").GetComponent<LevelManager>();
             localSaver = GameObject.Find("Saver").GetComponent<Saver>();
 			localGravityManager = GameObject.Find("GravityManager").GetComponent<GravityManager>();
 			localDeviceManager = GameObject.Find("DeviceManager").GetComponent<DeviceManager>();
-			localTk2DHelper = GameObject.Find("LevelManager").GetComponent<Tk2DHelper>();
+			localTk2DHelper = levelManager == null ? null : levelManager.GetComponent<Tk2DHelper>();
 
             // A missing LevelManager retries every second until it is found.
             if (levelManager == null)
             {
                 Debug.Log("ERROR-- LevelManager not found.  redo our initialization");
-                StartCoroutine(RedoInitialization(false));
+                StartCoroutine(RedoInitialization(immediatelyRunSpiderBrain));
             }
             else
             {
@@ -1003,6 +1003,7 @@ public class Spider : MonoBehaviour {
         audioSource_walk.Stop();
         SpiderAnim3D("still01", ReturnAnimWalkSpeed(true), false);
         float ranPause = Random.Range(0f, 1f);
+        yield return new WaitForSeconds(ranPause);
         SpiderBrain();
     }
 

@@ -670,7 +670,7 @@ void Start ()
             else
             {
                 float totalDistThreshold = localScreenButton.maxFlickDistance - localScreenButton.minFlickDistance;
-                percentToMaxFlickDist = (localScreenButton.maxFlickDistance - distFromPointerToSpider) / localScreenButton.maxFlickDistance; //smaller values are better
+                percentToMaxFlickDist = (distFromPointerToSpider - localScreenButton.minFlickDistance) / totalDistThreshold;
                 flickMagFactor = Mathf.Lerp(localScreenButton.minAdjustFlickMagnitude, localScreenButton.maxAdjustFlickMagnitude, percentToMaxFlickDist);
             }
             float percentMinFlickTime = 1f - percentMaxFlickTime;

@@ -247,6 +247,7 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 		internal static float Clamp01(float t) { return t < 0f ? 0f : (t > 1f ? 1f : t); }
 	}
 

@@ -259,7 +259,7 @@ namespace UnityEngine
 
 		internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-		internal Vector3 InverseTransformPoint(Vector3 p)
+		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 local = Quaternion.Inverse(rotation) * (p - position);
 			Vector3 s = lossyScale;
