@@ -24,7 +24,7 @@ public static class Language
 	static Dictionary<string, Dictionary<LanguageCode, string>> strings;
 	static HashSet<LanguageCode> columns;
 
-	/// <summary>Where the strings are read from; the build copies 001_part/data to data/ beside the program.</summary>
+	/// <summary>Where the strings are read from; the build copies Localization/ to data/ beside the program.</summary>
 	internal static string FilePath = Path.Combine(AppContext.BaseDirectory, "data", "Languages.txt");
 
 	/// <summary>Back to the device's language, with the strings read again from the file.</summary>
