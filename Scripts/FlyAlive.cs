@@ -240,7 +240,7 @@ public class FlyAlive : MonoBehaviour {
 		
 		// The device size is scaled by the player's chosen multiplier on all three axes. For
 		// example, an iPad at 0.5 times 2.0 gives 1.0. Body and shadow always get the same scale.
-		Vector3 sizeFly = U.ReturnMultipliedV3(defaultSizeForDevice, flySizeAdjust[iPad], flySizeAdjust[iPad], flySizeAdjust[iPad]);
+		Vector3 sizeFly = MathHelpers.ReturnMultipliedV3(defaultSizeForDevice, flySizeAdjust[iPad], flySizeAdjust[iPad], flySizeAdjust[iPad]);
 		fly3DGO.transform.localScale = sizeFly;
 		flyShadowBody.transform.localScale = sizeFly;
 	}
@@ -266,13 +266,13 @@ public class FlyAlive : MonoBehaviour {
 			// The start point lands between 25% and 75% along one screen diagonal. That keeps it
 			// away from the corners.
 			float whichDiagonalIWanna = Random.Range(0.25f, 0.75f);
-			if (U.CoinFlip())  //either diagonal corner is fine
+			if (MathHelpers.CoinFlip())  //either diagonal corner is fine
 			{
-				randomStartPosV3 = U.ReturnV3PercentDistanceToTarget(worldNEScreenEdgeForFlyZ, worldSWScreenEdgeForFlyZ, whichDiagonalIWanna);
+				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNEScreenEdgeForFlyZ, worldSWScreenEdgeForFlyZ, whichDiagonalIWanna);
 			}
 			else
 			{
-				randomStartPosV3 = U.ReturnV3PercentDistanceToTarget(worldNWScreenEdgeForFlyZ, worldSEScreenEdgeForFlyZ, whichDiagonalIWanna);
+				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNWScreenEdgeForFlyZ, worldSEScreenEdgeForFlyZ, whichDiagonalIWanna);
 			}
 			transform.position = randomStartPosV3;
 			
@@ -409,7 +409,7 @@ public class FlyAlive : MonoBehaviour {
 		// The exit runs at a fixed speed of 33. Time is distance over speed, so farther exits take
 		// longer.
 		float speedFlyOffscreen = 33;
-		float timeOfMove = U.ReturnTime(distanceToTarget, speedFlyOffscreen);
+		float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, speedFlyOffscreen);
 		
 		Debug.Log ("FLY EXITING-- MOVE TO: "+finalOffScreenV3);
 		ezAnimPos = AnimatePosition.Do(flyParentGO, EZAnimation.ANIM_MODE.To, finalOffScreenV3, 
@@ -514,7 +514,7 @@ public class FlyAlive : MonoBehaviour {
 
 		//now based on mood, we pick which series of behaviors 
 		//if its hit the wall and specifically the drift wall, more likely to go back in.  don't wanna get stuck offscreen
-		if ((lastAction == "driftwallhit") && (U.RanPercent() <= 75))  //so sometimes we wanna fly past it and end up somewhere else
+		if ((lastAction == "driftwallhit") && (MathHelpers.RanPercent() <= 75))  //so sometimes we wanna fly past it and end up somewhere else
 		{
 			FlyFly();
 		}
@@ -885,7 +885,7 @@ public class FlyAlive : MonoBehaviour {
 			transform.position = newPosV3;
 			
 			//sometimes make noise & accelerate!
-			if (U.RanPercent() > 90)
+			if (MathHelpers.RanPercent() > 90)
 			{
 				FlyAudio("chatter");
 				FlyAnim3D("fly", animWalkSpeedFast, false);
@@ -901,7 +901,7 @@ public class FlyAlive : MonoBehaviour {
 			}
 			else
 			{
-				if (U.RanPercent() > 85)
+				if (MathHelpers.RanPercent() > 85)
 				{
 					timeToWait = Random.Range(0.5f, 1.5f);
 				}
@@ -1095,7 +1095,7 @@ public class FlyAlive : MonoBehaviour {
 		}
 		else    //coin flip
 		{
-			if (U.CoinFlip())
+			if (MathHelpers.CoinFlip())
 			{
 				startLeftNotRight = false;
 			}
@@ -1182,7 +1182,7 @@ public class FlyAlive : MonoBehaviour {
 
 		// The spin length is the drift distance at flyDriftSpeed. The null's position move is
 		// given 80% of it, so it arrives before the turn ends.
-		float timeOfSpin = U.ReturnTime(driftDistance, flyDriftSpeed);
+		float timeOfSpin = MathHelpers.ReturnTime(driftDistance, flyDriftSpeed);
 		
 		//so when it will move by spincycle
 		//if this exceeds some amount
@@ -1413,7 +1413,7 @@ public class FlyAlive : MonoBehaviour {
 				//#### ALSO INCHING SCREEN POSITION WHILE IT BacksUP IDEALLY WILL PREVENT 180s!
 				
 				float moveDist = Random.Range(0.5f, 0.75f);
-				float timeOfMove = U.ReturnTime(moveDist, ezWalkSpeedMed);
+				float timeOfMove = MathHelpers.ReturnTime(moveDist, ezWalkSpeedMed);
 				
 				float distanceToMid = Vector3.Distance(flyDriftNull.transform.position, worldMidScreenForFlyZ);
 				float percentToMidThatIsMoveDist;
@@ -1428,7 +1428,7 @@ public class FlyAlive : MonoBehaviour {
 					percentToMidThatIsMoveDist = moveDist / distanceToMid;
 				}
 				
-				Vector3 targetMoveV3 = U.ReturnV3PercentDistanceToTarget(flyDriftNull.transform.localPosition, 
+				Vector3 targetMoveV3 = MathHelpers.ReturnV3PercentDistanceToTarget(flyDriftNull.transform.localPosition, 
 				                                                         flyScreenMidpoint.transform.localPosition, 
 				                                                         percentToMidThatIsMoveDist);
 				
@@ -1606,7 +1606,7 @@ public class FlyAlive : MonoBehaviour {
 
 
 		Vector3 tempV3;
-		if (U.CoinFlip())
+		if (MathHelpers.CoinFlip())
 		{
 			// Half the time the target is a level edge point, pulled in by EdgeCushionOnScreen.
 			// Otherwise it is an inner point.
@@ -1655,7 +1655,7 @@ public class FlyAlive : MonoBehaviour {
 			{
 				whichWalkAnim = "walk04";
 			}
-			int ranStopMultipleHigh = U.RanPercent();
+			int ranStopMultipleHigh = MathHelpers.RanPercent();
 			
 			//30% of the time walk a little slower
 			if (ranStopMultipleHigh < 30)
@@ -1682,7 +1682,7 @@ public class FlyAlive : MonoBehaviour {
 			{
 				whichWalkAnim = "walk04";
 			}
-			int ranStopMultipleHigh = U.RanPercent();
+			int ranStopMultipleHigh = MathHelpers.RanPercent();
 			
 			//30% of the time walk a little slower
 			if (ranStopMultipleHigh < 30)
@@ -1702,7 +1702,7 @@ public class FlyAlive : MonoBehaviour {
 		
 		float distanceToFinalTarget = Vector3.Distance(transform.position, finalTargetV3);
 		bool movingNSNotEW;
-		if (U.AbsoluteDelta(transform.position.x, finalTargetV3.x) > U.AbsoluteDelta(transform.position.y, finalTargetV3.y))
+		if (MathHelpers.AbsoluteDelta(transform.position.x, finalTargetV3.x) > MathHelpers.AbsoluteDelta(transform.position.y, finalTargetV3.y))
 		{
 			movingNSNotEW = false;  //if X is bigger, were moing y, so thats E/W travel
 		}
@@ -1736,7 +1736,7 @@ public class FlyAlive : MonoBehaviour {
 		
 		float percentOfEachMove = (1f / totalNumMoves);
 		float distPerLittleMove = (distanceToFinalTarget / totalNumMoves);
-		float timeOfEachSmallMove = U.ReturnTime(distPerLittleMove, walkSpeedEZ); 
+		float timeOfEachSmallMove = MathHelpers.ReturnTime(distPerLittleMove, walkSpeedEZ); 
 		Vector3 startedMoveV3 = transform.position;
 		startedMoveV3.z = flyZPos;
 		
@@ -1755,7 +1755,7 @@ public class FlyAlive : MonoBehaviour {
 				// Step i aims (i+1)/n of the way from the start to the final target. Every step
 				// but the last gets up to 1 unit of sideways zigzag across the direction of
 				// travel.
-				Vector3 targetV3 = U.ReturnV3PercentDistanceToTarget(startedMoveV3, finalTargetV3, percentOfEachMove * (i+1));
+				Vector3 targetV3 = MathHelpers.ReturnV3PercentDistanceToTarget(startedMoveV3, finalTargetV3, percentOfEachMove * (i+1));
 				
 				//see if this is the last time.  if it is, we already have the last target.
 				if ((i+1) < totalNumMoves)
@@ -1898,7 +1898,7 @@ public class FlyAlive : MonoBehaviour {
 		// Turn time grows with the straight four-component gap between the current and target
 		// quaternions, scaled by 100 and divided out by rotateSpeed. A faster rotateSpeed gives a
 		// shorter turn. rotateTime is not used here.
-		float timeToTurn = 100f * U.ReturnTime(distanceBetQuaternions, rotateSpeed);
+		float timeToTurn = 100f * MathHelpers.ReturnTime(distanceBetQuaternions, rotateSpeed);
 		
 		float i = 0.0f;
 		// This assumes timeToTurn is above zero. If the fly already faces the target, the gap is
@@ -1980,10 +1980,10 @@ public class FlyAlive : MonoBehaviour {
 		Vector3 offScreenV3 = currLocalV3;
 		float offX, offY, lesserDist, greaterDist;
 		float extraCushion = 1.5f;
-		float distNorthSouth = U.AbsoluteDelta(worldNEScreenEdgeForFlyZ.x, worldNWScreenEdgeForFlyZ.x);
+		float distNorthSouth = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.x, worldNWScreenEdgeForFlyZ.x);
 		// Despite the names, distNorthSouth is the screen width in world units (NE x minus NW x)
 		// and distEastWest is the screen height.
-		float distEastWest = U.AbsoluteDelta(worldNEScreenEdgeForFlyZ.y, worldSEScreenEdgeForFlyZ.y);
+		float distEastWest = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.y, worldSEScreenEdgeForFlyZ.y);
 		
 		if (distEastWest > distNorthSouth)
 		{
@@ -2004,7 +2004,7 @@ public class FlyAlive : MonoBehaviour {
 		
 		if (ranOut == 1)
 		{
-			if (U.CoinFlip())
+			if (MathHelpers.CoinFlip())
 			{
 				// Moving the lesser screen span plus 1.5 along x, or the greater span along y,
 				// from the current local position is enough to leave the screen from anywhere on
@@ -2016,7 +2016,7 @@ public class FlyAlive : MonoBehaviour {
 				offX = currLocalV3.x - lesserDist  - extraCushion;
 			}
 			
-			if (U.CoinFlip())
+			if (MathHelpers.CoinFlip())
 			{
 				offY = currLocalV3.y + greaterDist  + extraCushion;
 			}
@@ -2028,7 +2028,7 @@ public class FlyAlive : MonoBehaviour {
 		//X only off screen
 		else if (ranOut == 2)
 		{
-			if (U.CoinFlip())
+			if (MathHelpers.CoinFlip())
 			{
 				offX = currLocalV3.x + lesserDist + extraCushion;
 			}
@@ -2045,7 +2045,7 @@ public class FlyAlive : MonoBehaviour {
 		//Y only off screen
 		else
 		{
-			if (U.CoinFlip())
+			if (MathHelpers.CoinFlip())
 			{
 				offY  = currLocalV3.y + greaterDist + extraCushion;
 			}
@@ -2145,7 +2145,7 @@ public class FlyAlive : MonoBehaviour {
 				if (whichAudio == "flyslow")
 				{
 					waitAudioPitch = Random.Range(0.7f, 1.2f);
-					int ranSoundNum = U.RanPercent();
+					int ranSoundNum = MathHelpers.RanPercent();
 					// Slow flight uses the loop below 60, swoop01 from 60 to 80, and swoop02 above
 					// 80.
 					if (ranSoundNum < 60)
@@ -2166,7 +2166,7 @@ public class FlyAlive : MonoBehaviour {
 				}
 				else if (whichAudio == "flyfast")
 				{
-					int ranSoundNum = U.RanPercent();
+					int ranSoundNum = MathHelpers.RanPercent();
 					waitAudioPitch = Random.Range(1.4f, 2.0f);
 					if (ranSoundNum < 25)
 					{
@@ -2196,7 +2196,7 @@ public class FlyAlive : MonoBehaviour {
 				}
 				else if (whichAudio == "chatter")
 				{
-					int ranSoundNum = U.RanPercent();
+					int ranSoundNum = MathHelpers.RanPercent();
 					waitAudioPitch = Random.Range(0.75f, 1.5f);
 					
 					if (ranSoundNum < 25)
@@ -2232,7 +2232,7 @@ public class FlyAlive : MonoBehaviour {
 				}
 				else if (whichAudio == "struggle")
 				{
-					int ranSoundNum = U.RanPercent();
+					int ranSoundNum = MathHelpers.RanPercent();
 					waitAudioPitch = Random.Range(0.75f, 1.5f);
 					
 					if (ranSoundNum < 25)
@@ -2364,7 +2364,7 @@ public class FlyAlive : MonoBehaviour {
 	
 	Vector3 ReturnRandomEdgeV3()
 	{
-		int randomEdgeOrMidscreen = U.RandomInt(1, 8);
+		int randomEdgeOrMidscreen = MathHelpers.RandomInt(1, 8);
 		
 		Vector3 targetV3 = Vector3.zero;//just to set an initialized value 
 		

@@ -71,7 +71,7 @@ public class FlyMood : MonoBehaviour {
 	/// </summary>
 	private IEnumerator NormalMoodLoop02 () {
 		float loopTime = 0;
-		if (U.CoinFlip()) {
+		if (MathHelpers.CoinFlip()) {
 			localFlyAlive.flyMood = 1;
 			loopTime = Random.Range(3f, 6f);
 		} else {
@@ -91,7 +91,7 @@ public class FlyMood : MonoBehaviour {
 		if (!isReactingToGravity && localFlyAlive.flyActive && !localFlyAlive.flyCurrentlyExiting) {
 			if (localLevelManager.localGravityManager.deviceCurrentlyLevel) {
 				MoodFast();
-			} else if (U.RanPercent() > 33) {
+			} else if (MathHelpers.RanPercent() > 33) {
 				ReactGravity();
 			} else {
 				MoodFast();

@@ -103,8 +103,8 @@ public class GodRay : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		triggerXPos02 = other.transform.localPosition.x;
 		float triggerDist = triggerXPos01 - triggerXPos02;
-		float triggerSpeed = U.ReturnSpeed(triggerDist, 0.5f);
-		triggerSpeed = U.AbsoluteValue(triggerSpeed);
+		float triggerSpeed = MathHelpers.ReturnSpeed(triggerDist, 0.5f);
+		triggerSpeed = MathHelpers.AbsoluteValue(triggerSpeed);
 		MoveGodRay(triggerSpeed);
 	}
 	

@@ -118,7 +118,7 @@ public class GodRayTrigger : MonoBehaviour {
 		
 				// Each sweep starts from a random end and moves 4 units toward the other, so it
 				// can go either way.
-				if (U.CoinFlip()) {
+				if (MathHelpers.CoinFlip()) {
 					transform.localPosition = leftPosV3;
 					Vector3 moveByV3 = new Vector3 (amountToMoveX, 0, 0);
 					MoveBackAndForth(moveByV3);

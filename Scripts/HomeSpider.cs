@@ -206,14 +206,14 @@ private HomeManager localHomeManager;
 				swipeDirectionIsRight = true;
 			}
 			
-			swipeDist = U.AbsoluteDelta( initialTouchV3.x, nowCurrPtrV3.x );
+			swipeDist = MathHelpers.AbsoluteDelta( initialTouchV3.x, nowCurrPtrV3.x );
 			Vector3 newRotation = new Vector3( swipeDist * touchSwipeMultiplier, 0, 0 );
 
 			
 			
 			// Each step above .01 pixels of movement turns the model a fixed 20 degrees around
 			// world x; speed of the finger does not change the step size.
-			if( U.AbsoluteDelta( lastPtrV3.x, currPtrV3.x ) > minSwipeMoveFromLastTime ){
+			if( MathHelpers.AbsoluteDelta( lastPtrV3.x, currPtrV3.x ) > minSwipeMoveFromLastTime ){
                     if( swipeDirectionIsRight ){
 				spider3DObj.transform.Rotate( Vector3.right, 1 * touchSwipeMultiplier, Space.World );
                     } else {

@@ -947,9 +947,9 @@ public class LevelManager : MonoBehaviour
 		float yResult;
 		float zResult;
 		
-		float xdist = U.AbsoluteDelta(firstV3.x, secondV3.x);
-		float ydist = U.AbsoluteDelta(firstV3.y, secondV3.y);
-		float zdist = U.AbsoluteDelta(firstV3.z, secondV3.z);
+		float xdist = MathHelpers.AbsoluteDelta(firstV3.x, secondV3.x);
+		float ydist = MathHelpers.AbsoluteDelta(firstV3.y, secondV3.y);
+		float zdist = MathHelpers.AbsoluteDelta(firstV3.z, secondV3.z);
 				
 		if (firstV3.x < secondV3.x)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class U
+public static class MathHelpers
 {
 	public static Vector3 ReturnMultipliedV3(Vector3 originalV3, float multiplyX, float multiplyY, float multiplyZ)
 	{

@@ -205,7 +205,7 @@ public class PanelCredits : MonoBehaviour, IPanelInterface {
     		isAutoScrolling = true;
     		Debug.Log("height of all list items is "+heightOfAllListItems);
     		Debug.Log("speed of Scroll is "+speedOfScroll);
-    		timeOfWholeMove = U.ReturnTime(heightOfAllListItems, speedOfScroll);
+    		timeOfWholeMove = MathHelpers.ReturnTime(heightOfAllListItems, speedOfScroll);
     		Debug.Log("timeOfWholeMove is "+timeOfWholeMove);
     		// ScrollPosition runs from 0 to 1, so each step moves one over the number of steps.
     		// For example, a 10 second move at 0.025 second steps gives 400 steps of 0.0025 each.

@@ -181,7 +181,7 @@ public class PanelInstructions : MonoBehaviour, IPanelInterface {
 			
 			// Step size comes from total height and speed; e.g. 4 s of travel at one step per
 			// 0.025 s gives 160 steps of 1/160 of the list each.
-			timeOfWholeMove = U.ReturnTime (heightOfAllListItems, speedOfScroll);
+			timeOfWholeMove = MathHelpers.ReturnTime (heightOfAllListItems, speedOfScroll);
 			totalNumOfMoves = timeOfWholeMove / updateAutoScrollInterval;
 			incrementToMove = 1f / totalNumOfMoves;
 			

@@ -177,7 +177,7 @@ public class PanelSelect : MonoBehaviour, IPanelInterface {
 			
 			Debug.Log ("height of all list items is " + heightOfAllListItems);
 			Debug.Log ("speed of Scroll is " + speedOfScroll);
-			timeOfWholeMove = U.ReturnTime (heightOfAllListItems, speedOfScroll);
+			timeOfWholeMove = MathHelpers.ReturnTime (heightOfAllListItems, speedOfScroll);
 			Debug.Log ("timeOfWholeMove is " + timeOfWholeMove);
 
 			// Step count is travel time over the 0.025 s tick; each step moves 1/steps of the full

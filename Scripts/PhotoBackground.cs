@@ -302,7 +302,7 @@ public class PhotoBackground : MonoBehaviour {
 		if(makeDefaultNotHd == true) {
 			fullPhotoBG.transform.localScale =  fullPhotoBgDefaultSize;
 		} else {
-			fullPhotoBG.transform.localScale = U.ReturnMultipliedV3(fullPhotoBgDefaultSize, hdScaleMultiplier, hdScaleMultiplier, hdScaleMultiplier);
+			fullPhotoBG.transform.localScale = MathHelpers.ReturnMultipliedV3(fullPhotoBgDefaultSize, hdScaleMultiplier, hdScaleMultiplier, hdScaleMultiplier);
 		}
 	}
 

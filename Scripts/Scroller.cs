@@ -74,8 +74,8 @@ public class Scroller : MonoBehaviour
 	{
 		// The first leg starts from the object's current position, so its time is shorter than the
 		// full start-to-end run.
-		float distance = U.AbsoluteDelta(transform.localPosition.x, endXPos);
-		float theTime = U.ReturnTime(distance, finalSpeed);
+		float distance = MathHelpers.AbsoluteDelta(transform.localPosition.x, endXPos);
+		float theTime = MathHelpers.ReturnTime(distance, finalSpeed);
 		
 		EZAnim = AnimatePosition.Do( gameObject, EZAnimation.ANIM_MODE.To, endV3, new EZAnimation.Interpolator(EZAnimation.linear), theTime, 0.0f, null, PositionReachedEnd );
 

@@ -265,9 +265,9 @@ public class Spider : MonoBehaviour {
         //lock back to original size
         
      
-        Vector3 newSpiderSize = U.ReturnMultipliedV3(defaultSpiderSizeOnDevice, spiderSizeAdjust[i], spiderSizeAdjust[i], spiderSizeAdjust[i]);
-        Vector3 newButtonCollider = U.ReturnMultipliedV3(defaultSpiderButtonSizeBasedOnDevice, colliderSizeAdjust[i], colliderSizeAdjust[i], colliderSizeAdjust[i]);
-        Vector3 newSpiderCollider = U.ReturnMultipliedV3(defaultSpiderColliderSizeBasedOnDevice, colliderSizeAdjust[i], colliderSizeAdjust[i], colliderSizeAdjust[i]);
+        Vector3 newSpiderSize = MathHelpers.ReturnMultipliedV3(defaultSpiderSizeOnDevice, spiderSizeAdjust[i], spiderSizeAdjust[i], spiderSizeAdjust[i]);
+        Vector3 newButtonCollider = MathHelpers.ReturnMultipliedV3(defaultSpiderButtonSizeBasedOnDevice, colliderSizeAdjust[i], colliderSizeAdjust[i], colliderSizeAdjust[i]);
+        Vector3 newSpiderCollider = MathHelpers.ReturnMultipliedV3(defaultSpiderColliderSizeBasedOnDevice, colliderSizeAdjust[i], colliderSizeAdjust[i], colliderSizeAdjust[i]);
         threeDSpider.transform.localScale = newSpiderSize;
 		buttonCollider.size = newButtonCollider;		
         spiderCollider.size = newSpiderCollider;		
@@ -604,7 +604,7 @@ public class Spider : MonoBehaviour {
                 audioSource_walk.Play();
 
                 float distanceToTarget = Vector3.Distance(transform.position, targetV3);
-                float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+                float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
                 yield return StartCoroutine(RotateTowards(targetV3, rotateSpeed));
 
                 lastAction = "small spider has turned to enter target, about to walk";
@@ -634,7 +634,7 @@ public class Spider : MonoBehaviour {
                 StartCoroutine(RotateTowards(levelManager.middleScreenV3, speedInitialRotation));
 
                 float distanceToTarget = Vector3.Distance(transform.position, levelManager.middleScreenV3);
-                float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+                float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
 				localGravityManager.StartGravityForSpider();
 
                 if (!hasFirstTimeEntered)
@@ -779,7 +779,7 @@ public class Spider : MonoBehaviour {
         float walkSpeed = walkSpeedSlow;
         Vector3 targetV3 = ReturnEdgeV3WithOffScreenCushion(levelManager.ReturnRanEdgePos(transform.position));
         float distanceToTarget = Vector3.Distance(transform.position, targetV3);
-        float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+        float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
         
         SpiderAnim3D("walk", ReturnAnimWalkSpeed(true), true);
 		audioSource_walk.loop = true;
@@ -809,7 +809,7 @@ public class Spider : MonoBehaviour {
         localSpiderbutton.UnRotateSpider(1);
 		
         Vector3 targetV3;
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             targetV3 =ReturnEdgeV3WithOnScreenCushion(levelManager.ReturnRanEdgePos(transform.position));
         }
@@ -867,7 +867,7 @@ public class Spider : MonoBehaviour {
         audioSource_walk.Play();
 
         float distanceToTarget = Vector3.Distance(transform.position, targetV3);
-        float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+        float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
         yield return StartCoroutine(RotateTowards(targetV3, rotateSpeed));
         ezAnimPos = AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, targetV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
             null, null);
@@ -887,7 +887,7 @@ public class Spider : MonoBehaviour {
         localSpiderbutton.UnRotateSpider(1);
 		
         Vector3 targetV3;
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             targetV3 = ReturnEdgeV3WithOnScreenCushion(levelManager.ReturnRanEdgePos(transform.position));
         }
@@ -944,7 +944,7 @@ public class Spider : MonoBehaviour {
         audioSource_walk.Play();
 
         float distanceToTarget = Vector3.Distance(transform.position, targetV3);
-        float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+        float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
 
         yield return StartCoroutine(RotateAwayFrom(targetV3, rotateSpeed));
         ezAnimPos = AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, targetV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
@@ -967,7 +967,7 @@ public class Spider : MonoBehaviour {
         Vector3 targetV3 = ReturnEdgeV3WithOffScreenCushion(levelManager.ReturnRanEdgePos(transform.position));
 
         float walkSpeed;
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             walkSpeed = walkSpeedMed;
         }
@@ -990,7 +990,7 @@ public class Spider : MonoBehaviour {
         audioSource_walk.Play();
 
         float rotateSpeed;
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             rotateSpeed = rotateSpeedSlow;
         }
@@ -1137,7 +1137,7 @@ public class Spider : MonoBehaviour {
 				Vector3 targetV3 = ReturnEdgeV3WithOnScreenCushion(levelManager.screenEdgeV3Array[currEdgeNum]);
 	            Vector3 targetLookV3 = ReturnEdgeV3WithOffScreenCushion(levelManager.screenEdgeV3Array[currEdgeNum]);
 				float distanceToTarget = Vector3.Distance(transform.position, targetV3);
-				float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+				float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
 				yield return StartCoroutine(RotateTowards(targetLookV3, rotateSpeedFast));
 				ezAnimPos = AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, targetV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
 					null, null);
@@ -1229,7 +1229,7 @@ public class Spider : MonoBehaviour {
         SpiderAnim3D("walk", ReturnAnimWalkSpeed(false), false);
         yield return StartCoroutine(RotateTowards(levelManager.middleScreenV3, rotateSpeedFast*2));
         float distanceToTarget = Vector3.Distance(transform.position, levelManager.middleScreenV3);
-        float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+        float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
         AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, levelManager.middleScreenV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
             null, null);
         
@@ -1389,8 +1389,8 @@ public class Spider : MonoBehaviour {
 		                             (targetQuaternion.z - transform.rotation.z) + (targetQuaternion.w - transform.rotation.w) * (targetQuaternion.w - transform.rotation.w));
 
 		// The factor of 100 scales the quaternion distance up to the same range as screen
-		// distances, so the same rotate speeds work with U.ReturnTime.
-		float timeToTurn = 100 * U.ReturnTime(distanceBetQuaternions, rotateSpeed);
+		// distances, so the same rotate speeds work with MathHelpers.ReturnTime.
+		float timeToTurn = 100 * MathHelpers.ReturnTime(distanceBetQuaternions, rotateSpeed);
 		
 	    float i = 0.0f; // our counter/fraction between 0 and 1
 	    // If timeToTurn is 0, the rate is infinite and i jumps past 1 on the first frame, so the
@@ -1517,7 +1517,7 @@ public class Spider : MonoBehaviour {
         float walkSpeed;
         float thisRotateSpeed;
         
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             walkSpeed = walkSpeedFast;
             SpiderAnim3D("walk", ReturnAnimWalkSpeed(false), false);
@@ -1565,7 +1565,7 @@ public class Spider : MonoBehaviour {
 
         float distanceToBacktrack = Random.Range(.5f, 3f);
 
-        if (U.CoinFlip())
+        if (MathHelpers.CoinFlip())
         {
             walkSpeed = walkSpeedFast;
             SpiderAnim3D("walk", ReturnAnimWalkSpeed(false), false);
@@ -1613,7 +1613,7 @@ public class Spider : MonoBehaviour {
         backToTargetV3.z = levelManager.zPos;
 
         float distanceToTarget = Vector3.Distance(transform.position, backToTargetV3);
-        float timeOfMove = U.ReturnTime(distanceToTarget, walkSpeed);
+        float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
         // The previous position animation is stopped before a new one is started on the same
         // parent.
         if (ezAnimPos != null)

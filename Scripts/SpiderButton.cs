@@ -307,24 +307,24 @@ void Start ()
             // tables below are written against this naming.
             if (prevPtrScreenPos.x <= currPtrScreenPos.x)
             {
-                distDraggedLeft = U.AbsoluteDelta(prevPtrScreenPos.x, currPtrScreenPos.x);
+                distDraggedLeft = MathHelpers.AbsoluteDelta(prevPtrScreenPos.x, currPtrScreenPos.x);
                 distDraggedRight = 0;
             }
             else
             {
-                distDraggedRight = U.AbsoluteDelta(prevPtrScreenPos.x, currPtrScreenPos.x);
+                distDraggedRight = MathHelpers.AbsoluteDelta(prevPtrScreenPos.x, currPtrScreenPos.x);
                 distDraggedLeft = 0;
             }
 
             // A fall in y fills distDraggedUp, and a rise fills distDraggedDown.
             if (prevPtrScreenPos.y >= currPtrScreenPos.y)
             {
-                distDraggedUp = U.AbsoluteDelta(prevPtrScreenPos.y, currPtrScreenPos.y);
+                distDraggedUp = MathHelpers.AbsoluteDelta(prevPtrScreenPos.y, currPtrScreenPos.y);
                 distDraggedDown = 0f;
             }
             else
             {
-                distDraggedDown = U.AbsoluteDelta(prevPtrScreenPos.y, currPtrScreenPos.y);
+                distDraggedDown = MathHelpers.AbsoluteDelta(prevPtrScreenPos.y, currPtrScreenPos.y);
                 distDraggedUp = 0f;
             }
 
@@ -515,23 +515,23 @@ void Start ()
             // away from the finger.
             if (worldV3OfPress.x <= localSpiderScript.transform.position.x)
             {
-                distFlickedLeft = U.AbsoluteDelta(worldV3OfPress.x, localSpiderScript.transform.position.x);
+                distFlickedLeft = MathHelpers.AbsoluteDelta(worldV3OfPress.x, localSpiderScript.transform.position.x);
                 distFlickedRight = 0;
             }
             else
             {
-                distFlickedRight = U.AbsoluteDelta(worldV3OfPress.x, localSpiderScript.transform.position.x);
+                distFlickedRight = MathHelpers.AbsoluteDelta(worldV3OfPress.x, localSpiderScript.transform.position.x);
                 distFlickedLeft = 0;
             }
 
             if (worldV3OfPress.y <= localSpiderScript.transform.position.y)
             {
-                distFlickedUp = U.AbsoluteDelta(worldV3OfPress.y, localSpiderScript.transform.position.y);
+                distFlickedUp = MathHelpers.AbsoluteDelta(worldV3OfPress.y, localSpiderScript.transform.position.y);
                 distFlickedDown = 0f;
             }
             else
             {
-                distFlickedDown = U.AbsoluteDelta(worldV3OfPress.y, localSpiderScript.transform.position.y);
+                distFlickedDown = MathHelpers.AbsoluteDelta(worldV3OfPress.y, localSpiderScript.transform.position.y);
                 distFlickedUp = 0f;
             }
 

@@ -56,7 +56,7 @@ public class SpiderShadow : MonoBehaviour
 
     void fadeShadowBasedOnZDelta()
     {
-        currYMovementFromOriginalZ =  U.AbsoluteDelta(transform.position.z, startPosShadow.z);
+        currYMovementFromOriginalZ =  MathHelpers.AbsoluteDelta(transform.position.z, startPosShadow.z);
         // The fade is full at one unit of z movement. Example: with starting alpha 0.6, minimum
         // opacity 0 and 0.5 units moved, alpha becomes 0.3.
         float shadowFadeRatio = currYMovementFromOriginalZ / maxShadowZDelta;
