@@ -68,7 +68,7 @@ public class FlyAlive : MonoBehaviour {
 	//IDLE VARIABLES
 	private int lastIdleAnimPlayed;
 	private AnimatePosition ezAnimPos;
-	private AnimateRotation ezAnimRotParent, ezAnimRot3DFly, ezAnim3Rot3DFlyChild;
+	private AnimateRotation ezAnimRotParent, ezAnimRot3DFly, ezAnimRot3DFlyChild;
 
 	//FOR SCREEN LOGIC
 	public GameObject flyScreenMidpoint;
@@ -227,20 +227,20 @@ public class FlyAlive : MonoBehaviour {
 	}
 	private void ResizeFlyBasedOnExpertSettings()
 	{
-		int iPad = localSaver.flySizeIndex;
+		int sizeIndex = localSaver.flySizeIndex;
 
 		
 		// The index must fall inside the seven-entry flySizeAdjust table, 0 to 6. Anything else
 		// falls back to 3, which is a multiplier of 1.0.
-		if (iPad < 0 || iPad > 6)
+		if (sizeIndex < 0 || sizeIndex > 6)
 		{
 			Debug.Log ("ERROR!  SIZE INDEX FOR FLY INVALID! set to default");
-			iPad = 3;
+			sizeIndex = 3;
 		}
 		
 		// The device size is scaled by the player's chosen multiplier on all three axes. For
 		// example, an iPad at 0.5 times 2.0 gives 1.0. Body and shadow always get the same scale.
-		Vector3 sizeFly = MathHelpers.ReturnMultipliedV3(defaultSizeForDevice, flySizeAdjust[iPad], flySizeAdjust[iPad], flySizeAdjust[iPad]);
+		Vector3 sizeFly = MathHelpers.ReturnMultipliedV3(defaultSizeForDevice, flySizeAdjust[sizeIndex], flySizeAdjust[sizeIndex], flySizeAdjust[sizeIndex]);
 		fly3DGO.transform.localScale = sizeFly;
 		flyShadowBody.transform.localScale = sizeFly;
 	}
@@ -265,14 +265,14 @@ public class FlyAlive : MonoBehaviour {
 			Vector3 randomStartPosV3 = Vector3.zero;
 			// The start point lands between 25% and 75% along one screen diagonal. That keeps it
 			// away from the corners.
-			float whichDiagonalIWanna = Random.Range(0.25f, 0.75f);
+			float percentAlongDiagonal = Random.Range(0.25f, 0.75f);
 			if (MathHelpers.CoinFlip())  //either diagonal corner is fine
 			{
-				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNEScreenEdgeForFlyZ, worldSWScreenEdgeForFlyZ, whichDiagonalIWanna);
+				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNEScreenEdgeForFlyZ, worldSWScreenEdgeForFlyZ, percentAlongDiagonal);
 			}
 			else
 			{
-				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNWScreenEdgeForFlyZ, worldSEScreenEdgeForFlyZ, whichDiagonalIWanna);
+				randomStartPosV3 = MathHelpers.ReturnV3PercentDistanceToTarget(worldNWScreenEdgeForFlyZ, worldSEScreenEdgeForFlyZ, percentAlongDiagonal);
 			}
 			transform.position = randomStartPosV3;
 			
@@ -647,21 +647,21 @@ public class FlyAlive : MonoBehaviour {
 
 
 		// FLY WINGS
-		if (ezAnim3Rot3DFlyChild != null)
+		if (ezAnimRot3DFlyChild != null)
 		{
-			ezAnim3Rot3DFlyChild.Stop();
+			ezAnimRot3DFlyChild.Stop();
 		}
 		int ranWingsZ = Random.Range(1, 101);
 		if ((ranWingsZ <= 40) && (!flipped))
 		{
-			ezAnim3Rot3DFlyChild = AnimateRotation.Do(fly3DChildGO, EZAnimation.ANIM_MODE.To, flippedRotation, 
+			ezAnimRot3DFlyChild = AnimateRotation.Do(fly3DChildGO, EZAnimation.ANIM_MODE.To, flippedRotation, 
 			                                          EZAnimation.sinusInOut, 0.5f);		
 			flipped = true;
 		}
 		//always go back to 0
 		else if (flipped)
 		{
-			ezAnim3Rot3DFlyChild = AnimateRotation.Do(fly3DChildGO, EZAnimation.ANIM_MODE.To, nonFlippedRotation, 
+			ezAnimRot3DFlyChild = AnimateRotation.Do(fly3DChildGO, EZAnimation.ANIM_MODE.To, nonFlippedRotation, 
 			                                          EZAnimation.sinusInOut, 0.5f);
 			flipped = false;
 		}
@@ -962,7 +962,7 @@ public class FlyAlive : MonoBehaviour {
 		bool nearWallN = false;
 		bool nearWallS = false;
 
-		float theRoateSpeed = 700f;
+		float theRotateSpeed = 700f;
 		float theRotateTime = 0.35f;
 		
 		bool didWeRotate = false;
@@ -997,25 +997,25 @@ public class FlyAlive : MonoBehaviour {
 		//north
 		if (nearWallW && nearWallN)
 		{
-			StartCoroutine(RotateTowards(worldSEScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldSEScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "SE";
 		}
 		else if (nearWallW & nearWallS)  //South
 		{
-			StartCoroutine(RotateTowards(worldNEScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldNEScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "NE";
 		}
 		else if (nearWallE && nearWallN) //East
 		{
-			StartCoroutine(RotateTowards(worldSWScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldSWScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "SW";
 		}
 		else if (nearWallE && nearWallS)
 		{
-			StartCoroutine(RotateTowards(worldNWScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldNWScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "NW";
 		}
@@ -1026,25 +1026,25 @@ public class FlyAlive : MonoBehaviour {
 		//WEST
 		else if (nearWallW)
 		{
-			StartCoroutine(RotateTowards(worldEMidScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldEMidScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "E";
 		}
 		else if (nearWallE)
 		{
-			StartCoroutine(RotateTowards(worldWMidScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldWMidScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "W";
 		}
 		else if (nearWallN)
 		{
-			StartCoroutine(RotateTowards(worldSMidScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldSMidScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "S";
 		}
 		else if (nearWallS)
 		{
-			StartCoroutine(RotateTowards(worldNMidScreenEdgeForFlyZ, theRoateSpeed, theRotateTime, false));
+			StartCoroutine(RotateTowards(worldNMidScreenEdgeForFlyZ, theRotateSpeed, theRotateTime, false));
 			didWeRotate = true;
 			rotateDir = "N";
 		}
@@ -1135,8 +1135,7 @@ public class FlyAlive : MonoBehaviour {
 		flyDriftNull.transform.parent = levelObj.transform;
 		//BUT we gotta then constrain it in onscreen
 		
-		Vector3 constrainedV3 = new Vector3(flyDriftNull.transform.position.x, flyDriftNull.transform.position.y, flyZPosWorld);
-		flyDriftNull.transform.position = constrainedV3;
+		flyDriftNull.transform.position = new Vector3(flyDriftNull.transform.position.x, flyDriftNull.transform.position.y, flyZPosWorld);
 		
 		//and yey there it is
 		gameObject.transform.parent = flyDriftNull.transform;
@@ -1345,8 +1344,7 @@ public class FlyAlive : MonoBehaviour {
 				if (transform.parent != flyDriftNull.transform)
 				{
 					flyDriftNull.transform.parent = levelObj.transform;
-					Vector3 constrainedV3 = new Vector3(flyDriftNull.transform.position.x, flyDriftNull.transform.position.y, flyZPosWorld);
-					flyDriftNull.transform.position = constrainedV3;
+					flyDriftNull.transform.position = new Vector3(flyDriftNull.transform.position.x, flyDriftNull.transform.position.y, flyZPosWorld);
 					gameObject.transform.parent = flyDriftNull.transform;
 				}
 				
@@ -1438,7 +1436,6 @@ public class FlyAlive : MonoBehaviour {
 				//FLY 3D
 				float fly3dRot = 10f;
 				Vector3 fly3dRotation = new Vector3(fly3dRot, 0f, 180f);
-				Vector3 fly3dOriginalRot = new Vector3(0,0,180f);  //as set in the inspector on the unity pic, any time a adjustment is made
 				ezAnimRot3DFly = AnimateRotation.Do(fly3DGO, EZAnimation.ANIM_MODE.To, fly3dRotation, 
 				                                    EZAnimation.sinusOut, timeBackUp * 0.5f);
 				yield return new WaitForSeconds(timeBackUp * 0.5f);
@@ -1605,21 +1602,20 @@ public class FlyAlive : MonoBehaviour {
 	
 
 
-		Vector3 tempV3;
+		Vector3 finalTargetV3;
 		if (MathHelpers.CoinFlip())
 		{
 			// Half the time the target is a level edge point, pulled in by EdgeCushionOnScreen.
 			// Otherwise it is an inner point.
-			tempV3 = ReturnEdgeV3WithOnScreenCushion(localLevelManager.ReturnRanEdgePos(transform.position));
+			finalTargetV3 = ReturnEdgeV3WithOnScreenCushion(localLevelManager.ReturnRanEdgePos(transform.position));
 		}
 		else
 		{
-			tempV3 = localLevelManager.ReturnRanInnerPos(transform.position);
+			finalTargetV3 = localLevelManager.ReturnRanInnerPos(transform.position);
 		}
 		
 		float percentCloser = Random.Range(0.1f, 0.5f);
 		
-		Vector3 finalTargetV3 = tempV3;
 		finalTargetV3.z = flyZPos;
 		
 		//STILL TIME BASED ON WHAT MOOD ITS IN
@@ -1655,10 +1651,10 @@ public class FlyAlive : MonoBehaviour {
 			{
 				whichWalkAnim = "walk04";
 			}
-			int ranStopMultipleHigh = MathHelpers.RanPercent();
+			int slowWalkRoll = MathHelpers.RanPercent();
 			
 			//30% of the time walk a little slower
-			if (ranStopMultipleHigh < 30)
+			if (slowWalkRoll < 30)
 			{
 				walkSpeedAnim = animWalkSpeedMed;
 				walkSpeedEZ = ezWalkSpeedMed;
@@ -1682,10 +1678,10 @@ public class FlyAlive : MonoBehaviour {
 			{
 				whichWalkAnim = "walk04";
 			}
-			int ranStopMultipleHigh = MathHelpers.RanPercent();
+			int slowWalkRoll = MathHelpers.RanPercent();
 			
 			//30% of the time walk a little slower
-			if (ranStopMultipleHigh < 30)
+			if (slowWalkRoll < 30)
 			{
 				walkSpeedAnim = animWalkSpeedSlow;
 				walkSpeedEZ = ezWalkSpeedSlow;
@@ -1781,10 +1777,10 @@ public class FlyAlive : MonoBehaviour {
 
 				
 
-				Vector3 movesAndSpasms = ConstrainFlyV3Onscreen(targetV3,1.75f, 1.75f);
+				Vector3 stepTargetV3 = ConstrainFlyV3Onscreen(targetV3,1.75f, 1.75f);
 				
 				//### ROTATE
-				yield return StartCoroutine(RotateTowards(movesAndSpasms, rotateSpeed, timeOfEachSmallMove, true));
+				yield return StartCoroutine(RotateTowards(stepTargetV3, rotateSpeed, timeOfEachSmallMove, true));
 				
 				//### WALK
 				FlyAnim3D(whichWalkAnim, walkSpeedAnim, false);
@@ -1796,7 +1792,7 @@ public class FlyAlive : MonoBehaviour {
 					ezAnimPos.Stop();
 				}
 				
-				ezAnimPos = AnimatePosition.Do(flyParentGO, EZAnimation.ANIM_MODE.To, movesAndSpasms, 
+				ezAnimPos = AnimatePosition.Do(flyParentGO, EZAnimation.ANIM_MODE.To, stepTargetV3, 
 				                               EZAnimation.linear, timeOfEachSmallMove);
 				yield return new WaitForSeconds(timeOfEachSmallMove);
 				
@@ -1977,23 +1973,20 @@ public class FlyAlive : MonoBehaviour {
 	{
 		Vector3 currLocalV3 = transform.localPosition;
 		
-		Vector3 offScreenV3 = currLocalV3;
 		float offX, offY, lesserDist, greaterDist;
 		float extraCushion = 1.5f;
-		float distNorthSouth = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.x, worldNWScreenEdgeForFlyZ.x);
-		// Despite the names, distNorthSouth is the screen width in world units (NE x minus NW x)
-		// and distEastWest is the screen height.
-		float distEastWest = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.y, worldSEScreenEdgeForFlyZ.y);
+		float screenWidthWorld = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.x, worldNWScreenEdgeForFlyZ.x);
+		float screenHeightWorld = MathHelpers.AbsoluteDelta(worldNEScreenEdgeForFlyZ.y, worldSEScreenEdgeForFlyZ.y);
 		
-		if (distEastWest > distNorthSouth)
+		if (screenHeightWorld > screenWidthWorld)
 		{
-			greaterDist = distEastWest;
-			lesserDist = distNorthSouth;
+			greaterDist = screenHeightWorld;
+			lesserDist = screenWidthWorld;
 		}
 		else
 		{
-			greaterDist = distNorthSouth;
-			lesserDist = distEastWest;
+			greaterDist = screenWidthWorld;
+			lesserDist = screenHeightWorld;
 		}
 		
 		
@@ -2061,9 +2054,7 @@ public class FlyAlive : MonoBehaviour {
 			
 		}
 		
-		offScreenV3 = new Vector3(offX, offY, flyZPos);
-		
-		return offScreenV3;
+		return new Vector3(offX, offY, flyZPos);
 	}
 
 	public Vector3 ReturnEdgeV3WithOnScreenCushion(Vector3 edgeV3)
@@ -2321,9 +2312,7 @@ public class FlyAlive : MonoBehaviour {
 			x = (localLevelManager.leftMiddleV3.x + edgeConstraintX);			
 		}	
 		
-		Vector3 constrainedV3 = new Vector3(x, y, z);
-		
-		return constrainedV3;
+		return new Vector3(x, y, z);
 	}
 	
 	//STOP EVrEYTHING
@@ -2343,9 +2332,9 @@ public class FlyAlive : MonoBehaviour {
 		{
 			ezAnimRotParent.Stop();
 		}
-		if (ezAnim3Rot3DFlyChild != null)
+		if (ezAnimRot3DFlyChild != null)
 		{
-			ezAnim3Rot3DFlyChild.Stop();
+			ezAnimRot3DFlyChild.Stop();
 		}
 		
 		flyAnim.Stop(); //so walk doesnt freeze in mid action?
