@@ -205,13 +205,11 @@ public class Spider : MonoBehaviour {
 				Vector3 newSpiderSize = new Vector3(spiderSpriteSize.x * newMult, spiderSpriteSize.y * newMult, spiderSpriteSize.z * newMult);				
                 Vector3 newSpiderCollider = new Vector3(spiderColliderSize.x * newMult, spiderColliderSize.y * newMult, spiderColliderSize.z * newMult);
                 Vector3 newButtonCollider = new Vector3(buttonColliderSize.x * newMult, buttonColliderSize.y * newMult, buttonColliderSize.z * newMult);
-                float newEdgeCushion = EdgeCushionOffScreen * newMult;
-                float newEdgeCushionOnScreen = EdgeCushionOnScreen * newMult;
 
                 spiderCollider.size = newSpiderCollider;
                 buttonCollider.size = newButtonCollider;
-                EdgeCushionOffScreen = newEdgeCushion;
-                EdgeCushionOnScreen = newEdgeCushionOnScreen;
+                EdgeCushionOffScreen = EdgeCushionOffScreen * newMult;
+                EdgeCushionOnScreen = EdgeCushionOnScreen * newMult;
                 walkSpeedFast = walkSpeedFast * ipad2SizeWalkSpeedAdjust;
                 walkSpeedMed = walkSpeedMed * ipad2SizeWalkSpeedAdjust;
                 walkSpeedSlow = walkSpeedSlow * ipad2SizeWalkSpeedAdjust;
@@ -419,7 +417,7 @@ public class Spider : MonoBehaviour {
                 localSpiderbutton.UnRotateSpider(1);
                 if (!hasEntered)
                 {
-                    lastAction = "SpiderBrain tells us to Enter since !hasEntered"; ;
+                    lastAction = "SpiderBrain tells us to Enter since !hasEntered";
 
                     // With startTimerAfterPress on, the hero spider doesn't enter here, but the
                     // small spider always does.
@@ -1233,10 +1231,10 @@ public class Spider : MonoBehaviour {
         AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, levelManager.middleScreenV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
             null, null);
         
-        StartCoroutine(nowJumpAttack02(timeOfMove));
+        StartCoroutine(WaitThenJumpAttack02(timeOfMove));
     }
 
-    private IEnumerator nowJumpAttack02(float timeOfMove)
+    private IEnumerator WaitThenJumpAttack02(float timeOfMove)
     {
         yield return new WaitForSeconds(timeOfMove);
         JumpAttack02();
@@ -1563,7 +1561,7 @@ public class Spider : MonoBehaviour {
 
         currentlyColliding = false;
 
-        float distanceToBacktrack = Random.Range(.5f, 3f);
+        float distanceToMove = Random.Range(.5f, 3f);
 
         if (MathHelpers.CoinFlip())
         {
@@ -1598,21 +1596,21 @@ public class Spider : MonoBehaviour {
         
 		}
 
-        Vector3 backToTargetV3;
+        Vector3 moveTargetV3;
         if (forwardNotBackward)
         {
             // transform.up is the spider's heading here, so a positive distance moves forward and
             // a negative one backs up. The distance is 0.5-3 units.
-            backToTargetV3 = transform.position + distanceToBacktrack * transform.up;
+            moveTargetV3 = transform.position + distanceToMove * transform.up;
         }
         else
         {
-            backToTargetV3 = transform.position + (-distanceToBacktrack) * transform.up;
+            moveTargetV3 = transform.position + (-distanceToMove) * transform.up;
         }
         // The target is forced onto the level's z plane so the move stays in the playfield.
-        backToTargetV3.z = levelManager.zPos;
+        moveTargetV3.z = levelManager.zPos;
 
-        float distanceToTarget = Vector3.Distance(transform.position, backToTargetV3);
+        float distanceToTarget = Vector3.Distance(transform.position, moveTargetV3);
         float timeOfMove = MathHelpers.ReturnTime(distanceToTarget, walkSpeed);
         // The previous position animation is stopped before a new one is started on the same
         // parent.
@@ -1620,7 +1618,7 @@ public class Spider : MonoBehaviour {
         {
             ezAnimPos.Stop();
         }
-        ezAnimPos = AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, backToTargetV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
+        ezAnimPos = AnimatePosition.Do(spiderParent, EZAnimation.ANIM_MODE.To, moveTargetV3, new EZAnimation.Interpolator(EZAnimation.linear), timeOfMove, 0,
             null, null);
 
         yield return new WaitForSeconds(timeOfMove);
@@ -1942,15 +1940,11 @@ public class Spider : MonoBehaviour {
     {
         if (slowSpeedNotFast)
         {
-            float walkSpeed = Random.Range(minWalkSpeedSlow, maxWalkSpeedSlow);
-
-            return walkSpeed;
+            return Random.Range(minWalkSpeedSlow, maxWalkSpeedSlow);
         }
         else
         {
-            float walkSpeed = Random.Range(minWalkSpeedFast, maxWalkSpeedFast);
-
-            return walkSpeed;
+            return Random.Range(minWalkSpeedFast, maxWalkSpeedFast);
         }
         
     }
@@ -2044,7 +2038,7 @@ public class Spider : MonoBehaviour {
             // The shadow alpha becomes alphaMult times 0.2. For example, bigbody gives 0.124 and
             // body gives 0.152. Other names keep the alphaMult left from the previous sprite,
             // which starts at 1.
-            float greenish = .2f;
+            float baseShadowAlpha = .2f;
             float alphaMult = 1f;
             for (int i = 0; i < shadowArray.Length; i++)
             {
@@ -2057,7 +2051,7 @@ public class Spider : MonoBehaviour {
                     alphaMult = .76f;
                 }
 
-                float newVaryingAlpha = alphaMult * greenish;
+                float newVaryingAlpha = alphaMult * baseShadowAlpha;
 
                 localTk2DHelper.fadeTk2DSprite(shadowArray[i], timeOfFade, fadeThisInNotOut, 0, alphaMult, newVaryingAlpha);
             }
@@ -2098,8 +2092,7 @@ public class Spider : MonoBehaviour {
 		}
         audioSource_impact.volume = newVolume;
 		
-        float newPitch = Random.Range(.9f, 2f);
-        audioSource_impact.pitch = newPitch;
+        audioSource_impact.pitch = Random.Range(.9f, 2f);
         audioSource_impact.Play();
     }
 	
@@ -2131,11 +2124,9 @@ public class Spider : MonoBehaviour {
 					else
 			            audioSource_other.clip = a_death06;					
 					
-					float newVolume = Random.Range(.4f, 1f);
-			        audioSource_other.volume = newVolume;
+			        audioSource_other.volume = Random.Range(.4f, 1f);
 					
-			        float newPitch = Random.Range(.8f, 1.5f);
-			        audioSource_other.pitch = newPitch;
+			        audioSource_other.pitch = Random.Range(.8f, 1.5f);
 			        audioSource_other.Play();
 				}	
 			}		
