@@ -356,8 +356,7 @@ public class Fly : MonoBehaviour {
             }
 
             // The float Random.Range includes both ends, so pitch falls anywhere from 0.8 to 1.7.
-            float randoPitch = Random.Range(.8f, 1.7f);
-            audioSource_impact.pitch = randoPitch;
+            audioSource_impact.pitch = Random.Range(.8f, 1.7f);
             audioSource_impact.Play();
         }
 

@@ -18,8 +18,7 @@ public class HookUpHeroSpider : MonoBehaviour {
         // ourSpecies must be a valid index into spiderSpeciesScriptArray.
         SpiderSpecies thisSpiderSpecies = localSpiderSwitcher.spiderSpeciesScriptArray[ourSpecies];
         thisSpiderSpecies.heroSpider = gameObject;
-        Spider thisSpiderScript = GetComponent<Spider>();
-        thisSpiderSpecies.heroSpiderScript = thisSpiderScript;
+        thisSpiderSpecies.heroSpiderScript = GetComponent<Spider>();
         thisSpiderSpecies.localLevelManager = thisLocalLevelManager;
 	}
 

@@ -136,7 +136,7 @@ public class LevelManager : MonoBehaviour
 	
 	//random
 	[System.NonSerialized]
-	public Quaternion quarternionZero;
+	public Quaternion quaternionZero;
 	[System.NonSerialized]
 	public Vector3 topRightCornerV3;
     [System.NonSerialized]
@@ -221,7 +221,7 @@ public class LevelManager : MonoBehaviour
 			coordinateCam.enabled = false;
 			keyLight.enabled = false;
 			fillLight.enabled = false;
-			quarternionZero = new Quaternion(0.0f,0.0f,0.0f,0.0f);
+			quaternionZero = new Quaternion(0.0f,0.0f,0.0f,0.0f);
 			
 			inactiveV3 = new Vector3(-0.5153833f,-50.0f,5.79f);
 			activeV3 = new Vector3(-0.5153833f,-0.03f,5.79f);
@@ -588,7 +588,7 @@ public class LevelManager : MonoBehaviour
 						// Small spiders start 0.1 s before the timer. With timerSeconds of 5 that
 						// is 4.9. A result at or below zero is raised to 0.1 so StartSpider always
 						// gets a positive delay.
-						float timeBeforeStart = (float)(localSaver.timerSeconds - 0.1f);
+						float timeBeforeStart = localSaver.timerSeconds - 0.1f;
 							
 						//patch to keep less than 0
 						if (timeBeforeStart <= 0.0f)
@@ -978,9 +978,7 @@ public class LevelManager : MonoBehaviour
 			zResult = (secondV3.z + (zdist * .5f));
 		}
 		
-		Vector3 resultV3 = new Vector3(xResult, yResult, zResult);
-		
-		return resultV3;
+		return new Vector3(xResult, yResult, zResult);
 	}
 	
 	/// <summary>

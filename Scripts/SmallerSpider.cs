@@ -151,16 +151,13 @@ public class SmallerSpider : MonoBehaviour
 		// Have to duplicate these values because Spider doesn't update them at runtime, only onLevelWasLoaded()
 		
 		// offscreencushion
-		float offScreenCushionTemp = heroSpiderScript.EdgeCushionOffScreen * offScreenCushionAdjust;
-		localSpider.EdgeCushionOffScreen = offScreenCushionTemp;		
+		localSpider.EdgeCushionOffScreen = heroSpiderScript.EdgeCushionOffScreen * offScreenCushionAdjust;		
 		
 		// onscreencushion
-		float onScreenCushionTemp = heroSpiderScript.EdgeCushionOnScreen * onScreenCushionAdjust;
-		localSpider.EdgeCushionOnScreen = onScreenCushionTemp;
+		localSpider.EdgeCushionOnScreen = heroSpiderScript.EdgeCushionOnScreen * onScreenCushionAdjust;
 		
 		// zdepthdiffospider3dspider
-		float zDiffTemp = heroSpiderScript.localSpiderbutton.zDepthDiffTopLevelSpiderThreeDSpider * zDeltaTopLevel3DSpiderAdjust; 
-		localSpider.localSpiderbutton.zDepthDiffTopLevelSpiderThreeDSpider = zDiffTemp;		
+		localSpider.localSpiderbutton.zDepthDiffTopLevelSpiderThreeDSpider = heroSpiderScript.localSpiderbutton.zDepthDiffTopLevelSpiderThreeDSpider * zDeltaTopLevel3DSpiderAdjust;		
 		
 		// extraSmallSpiderFlickAdjust
 		localSpider.localSpiderbutton.extraSmallSpiderFlickAdjust = extraSmallSpiderFlickAdjust;

@@ -107,8 +107,7 @@ void Start ()
     public void InitializeSpiderButtonForLevel()
     {
         isBeingDragged = false;
-        Vector3 tempLocalPos = new Vector3(0f, 0f, -6f);
-        transform.localPosition = tempLocalPos;
+        transform.localPosition = new Vector3(0f, 0f, -6f);
     }
 
     public void OnInput(ref POINTER_INFO ptr) 
@@ -652,7 +651,7 @@ void Start ()
             localSpiderScript.audioSource_walk.Play();
             localSpiderScript.PlayImpactSound();
             // Points from the press to the spider. It is scaled below to give the throw.
-            Vector3 worldV3RotationToPointer = localSpiderScript.transform.position - worldV3OfPress;
+            Vector3 pressToSpiderV3 = localSpiderScript.transform.position - worldV3OfPress;
             float distFromPointerToSpider = Vector3.Distance(localSpiderScript.transform.position, worldV3OfPress);
 
             float flickMagFactor;
@@ -679,7 +678,7 @@ void Start ()
             // flickMagFactor 0.8, percentMinFlickTime 0.6 and adjust 1 give 0.7, so the spider
             // moves 0.7 of the press-to-spider vector.
             float timeAndMagnitudePayout = (.5f * flickMagFactor + .5f * percentMinFlickTime) * extraSmallSpiderFlickAdjust;
-            Vector3 tempFlickVectorToApply = new Vector3(worldV3RotationToPointer.x * timeAndMagnitudePayout, worldV3RotationToPointer.y * timeAndMagnitudePayout, 0f);
+            Vector3 tempFlickVectorToApply = new Vector3(pressToSpiderV3.x * timeAndMagnitudePayout, pressToSpiderV3.y * timeAndMagnitudePayout, 0f);
             Vector3 flickWorldPos = new Vector3(localSpiderScript.transform.position.x + tempFlickVectorToApply.x, localSpiderScript.transform.position.y + tempFlickVectorToApply.y, localLevelManager.zPos);
 
             // Keeps the landing point inside the screen corners minus the spider's edge cushion,
@@ -765,7 +764,6 @@ void Start ()
     {
         Debug.Log("activating gravity after jump attack");
         localSpiderScript.hasEntered = true;
-        localSpiderScript.hasEntered = true;
         localSpiderScript.lastAction = "Gravity After Jump Attack Flick";
         yield return new WaitForSeconds(.25f);
         localSpiderScript.currDoingShakeLoop = false;
@@ -777,12 +775,12 @@ void Start ()
     /// Waits for the payout time, eases the body back over twice that time, then hands control to
     /// SpiderBrain. Example: a payout of 0.5 waits 0.5 s, then rotates for 1 s.
     /// </summary>
-    private IEnumerator UnflickSpider(Spider localSpiderScript, float flickMagFactor)
+    private IEnumerator UnflickSpider(Spider localSpiderScript, float timeAndMagnitudePayout)
     {
-        yield return new WaitForSeconds(1f * flickMagFactor);
+        yield return new WaitForSeconds(1f * timeAndMagnitudePayout);
 
-        StartCoroutine(LerpQuaternion(localSpiderScript.threeDSpider, localSpiderScript.threeDSpider.transform.localRotation, localSpiderScript.startQuaternion, 2 * flickMagFactor));
-        yield return new WaitForSeconds(2 * flickMagFactor);
+        StartCoroutine(LerpQuaternion(localSpiderScript.threeDSpider, localSpiderScript.threeDSpider.transform.localRotation, localSpiderScript.startQuaternion, 2 * timeAndMagnitudePayout));
+        yield return new WaitForSeconds(2 * timeAndMagnitudePayout);
         localSpiderScript.midEntryAttack = false;
         localSpiderScript.SpiderBrain();
     }
