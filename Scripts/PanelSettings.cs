@@ -127,7 +127,7 @@ public class PanelSettings : MonoBehaviour, IPanelInterface
 		// disabling them, so both labels of a pair always exist.
 		fontOffColor = new Color(0.545f, 0.545f, 0.545f, 0.0f);
 		localSaver = GameObject.Find("Saver").GetComponent<Saver>();
-		localAudioManager = GameObject.Find("AudioManager").GetComponent<AudioManager>() as AudioManager;
+		localAudioManager = GameObject.Find("AudioManager").GetComponent<AudioManager>();
 		localDeviceManager = GameObject.Find("DeviceManager").GetComponent<DeviceManager>();
 		localEventManager = GameObject.Find("EventManager").GetComponent<EventManager>();
 		InitializePanel();
@@ -252,7 +252,7 @@ public class PanelSettings : MonoBehaviour, IPanelInterface
 		
 		toggleFlyOn_UIButton.AddInputDelegate(this.ToggleFlyOnInput);
 		toggleSpiderSounds_UIButton.AddInputDelegate(this.ToggleSpiderSoundsOnInput);
-		toggleWaitTimer_UIBUtton.AddInputDelegate(this.ToggleWaitTimerAddInput);
+		toggleWaitTimer_UIBUtton.AddInputDelegate(this.ToggleWaitTimerOnInput);
 		toggleMenuSounds_UIButton.AddInputDelegate(this.ToggleMenuSoundsOnInput);
 		toggleMultiSpeciesUIButton.AddInputDelegate(this.ToggleMultiSpeciesOnInput);
 		toggleBgQualityUIButton.AddInputDelegate(this.ToggleBgQualityOnInput);
@@ -508,7 +508,7 @@ public class PanelSettings : MonoBehaviour, IPanelInterface
 		}
 	}
 	
-	public void ToggleWaitTimerAddInput(ref POINTER_INFO ptr) {
+	public void ToggleWaitTimerOnInput(ref POINTER_INFO ptr) {
 		
 		if(ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG)
 		{

@@ -329,7 +329,7 @@ public class Saver : MonoBehaviour
 			else
 			{
 				firstTimeLaunching = true;
-				IntializeEverythingButUnlocks();
+				InitializeEverythingButUnlocks();
 			}
 		}
 	}
@@ -339,7 +339,7 @@ public class Saver : MonoBehaviour
 	/// firstTimeLaunching is false, it only logs, yet it still saves and marks the saver
 	/// initialized.
 	/// </summary>
-	void IntializeEverythingButUnlocks()
+	void InitializeEverythingButUnlocks()
 	{
 		if(firstTimeLaunching)
 		{
@@ -538,8 +538,7 @@ public class Saver : MonoBehaviour
 	public void SetCorrectActiveBackground()
 	{
 		Debug.Log("Setting Correct Active Background based on Save data");
-		EventManager myEM = GameObject.Find("EventManager").GetComponent<EventManager>();
-		myEM.FireActivateNewBackground();
+		GameObject.Find("EventManager").GetComponent<EventManager>().FireActivateNewBackground();
 
 	}
 

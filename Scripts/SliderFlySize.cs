@@ -61,9 +61,9 @@ public class SliderFlySize : MonoBehaviour {
 			// 7 pos slider
 			howManyPossibilities = 7;
 			localUISlider.knobDiscreteStepCount = (howManyPossibilities - 1);
-			UIScrollKnob kn = localUISlider.GetKnob();
-			kn.SetDiscreteStepCount(howManyPossibilities - 1);
-			theKnob = kn.gameObject;
+			UIScrollKnob knob = localUISlider.GetKnob();
+			knob.SetDiscreteStepCount(howManyPossibilities - 1);
+			theKnob = knob.gameObject;
 
 			allPossibleSizeValues = new int[howManyPossibilities];
 			for (int i = 0; i<(howManyPossibilities); i++) {

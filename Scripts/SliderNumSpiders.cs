@@ -104,8 +104,7 @@ public class SliderNumSpiders : MonoBehaviour
 			// Set the numSpider values based on our minNumSpiders and maxNumSpiders and how many possibilities we have
 			allPossibleNumSpiderValues = new int[howManyPossibilities];
 			for (int i = 0; i < howManyPossibilities; i++) {
-				int num = minNumSpiders + i;
-				allPossibleNumSpiderValues[i] = num;
+				allPossibleNumSpiderValues[i] = minNumSpiders + i;
 			}	
 		
 			// Generate our array of slider values based on our discrete step
