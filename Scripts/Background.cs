@@ -178,8 +178,7 @@ public class Background : MonoBehaviour
 		
 		// force the click sound
 		deleteButtonAudio = GameObject.Find("clicksound_deletebuttons").GetComponent<AudioSource>();
-		UIButton thisUIButton = deleteButton.GetComponent<UIButton>();
-		thisUIButton.soundOnClick = deleteButtonAudio;
+		deleteButton.GetComponent<UIButton>().soundOnClick = deleteButtonAudio;
 		
 		// set the id for setting deleted originals
 		if(originalBackground) {

@@ -357,10 +357,10 @@ public class DeleteSure : MonoBehaviour {
 	/// Opens the prompt for a built-in background. It shares the reset and the hiding steps with
 	/// CheckDeleteSure but uses deleteThisOriginalBg.
 	/// </summary>
-	public void CheckDeleteSureOriginal(Background photoBGOriginal){
+	public void CheckDeleteSureOriginal(Background originalBg){
 		deletingOriginalBgNotPhotoBg = true;
 		localEventManager.FireDeactivateBgButtons();
-		deleteThisOriginalBg = photoBGOriginal;
+		deleteThisOriginalBg = originalBg;
 		blackBGSprite.gameObject.renderer.enabled = true;
 		
 		//this works because there's a collider on the blackbgsprite

@@ -46,7 +46,7 @@ public class PanelBGPick : MonoBehaviour, IPanelInterface{//@this script was cal
 	}
 	//-----------------------------------------------------------------
 	public void InitializePanel(){//@at the start of the game, we need to manually reset all the other menus.  This is the most reliable way to do this
-		localSaver = GameObject.Find("Saver").GetComponent<Saver>() as Saver;
+		localSaver = GameObject.Find("Saver").GetComponent<Saver>();
 		
 		//local scale
 		dotSmallPos = this.dotSprite.gameObject.transform.localPosition;

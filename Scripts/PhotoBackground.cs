@@ -238,8 +238,7 @@ public class PhotoBackground : MonoBehaviour {
 		Destroy(photoPlaneSelect);
 		// The false argument is passed through to the scroll list's RemoveItem.
 		localSetBackground.thumbScrollList.RemoveItem(thisUIListButton, false);
-		float delay = 0.15f;
-		yield return new WaitForSeconds(delay);
+		yield return new WaitForSeconds(0.15f);
 		Destroy(gameObject);//this object
 	}
 

@@ -245,22 +245,18 @@ public class PhotoLoadScreen : MonoBehaviour {
 			// angles just below 360.
 			if(origRotation <= 185f && origRotation >= 175f) {
 				UnityEngine.Debug.Log("Curr N Rotation");
-				Vector3 newRotationSetting = new Vector3(-90f, 0f, 0f);
-				DoRotation(newRotationSetting);
+				DoRotation(new Vector3(-90f, 0f, 0f));
 			} else if(origRotation  <= 275f && origRotation >= 265f){
 				UnityEngine.Debug.Log("Curr E Rotation");
-				Vector3 newRotationSetting = new Vector3(0f, 90f, -90f);
-				DoRotation(newRotationSetting);
+				DoRotation(new Vector3(0f, 90f, -90f));
 				
 			} else if((origRotation <= 5f && origRotation >= -5f) || origRotation >= 355f){
 				UnityEngine.Debug.Log("Curr S Rotation");
-				Vector3 newRotationSetting = new Vector3(90, 180f, 0f);
-				DoRotation(newRotationSetting);
+				DoRotation(new Vector3(90, 180f, 0f));
 				
 			} else if(origRotation <= 95f && origRotation >= 85f){
 				UnityEngine.Debug.Log("Curr W Rotation");
-				Vector3 newRotationSetting = new Vector3(0f, 270, 90f);
-				DoRotation(newRotationSetting);
+				DoRotation(new Vector3(0f, 270, 90f));
 				
 			}else {
 				UnityEngine.Debug.Log("ERROR!  Unknown original rotation.  Ending photo import");

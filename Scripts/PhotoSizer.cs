@@ -58,9 +58,7 @@ public class PhotoSizer : MonoBehaviour {
 			//photo is at the correct size!  Set the plane sizes correctly
 			UnityEngine.Debug.Log("Pic size is now fine-- resize the plane to correct proportions");
 			photoSizerStatus = "***Pic size is now FINE: " + widthOfPhoto + " by " + heightOfPhoto + ". Resize the plane to correct proportions***";
-			float widthOfPhotoFloat = (float)widthOfPhoto;
-			float heightOfPhotoFloat = (float)heightOfPhoto;
-			localSetBackground.SizeThePlanes(widthOfPhotoFloat, heightOfPhotoFloat, isHorizontalPic);
+			localSetBackground.SizeThePlanes(widthOfPhoto, heightOfPhoto, isHorizontalPic);
 			UnityEngine.Debug.Log("Photosizer Done");
 			photoSizerStatus = "Done";
 		}
@@ -123,26 +121,26 @@ public class PhotoSizer : MonoBehaviour {
 	/// IHDR chunk stores them; files shorter than 24 bytes leave zeros. Then sizes the photo by them.
 	/// </summary>
 	public void PrintSizePhoto(string imagePath) {
-		byte[] bitDepth = new byte[24];
+		byte[] pngHeader = new byte[24];
 		using(System.IO.FileStream fileStream = new System.IO.FileStream(imagePath, System.IO.FileMode.Open)) {
-			fileStream.Read(bitDepth, 0, 24);
+			fileStream.Read(pngHeader, 0, 24);
 		}
 		long width = 0;
-		width |= bitDepth[16];
+		width |= pngHeader[16];
 		width <<= 8;
-		width |= bitDepth[17];
+		width |= pngHeader[17];
 		width <<= 8;
-		width |= bitDepth[18];
+		width |= pngHeader[18];
 		width <<= 8;
-		width |= bitDepth[19];
+		width |= pngHeader[19];
 		long height = 0;
-		height |= bitDepth[20];
+		height |= pngHeader[20];
 		height <<= 8;
-		height |= bitDepth[21];
+		height |= pngHeader[21];
 		height <<= 8;
-		height |= bitDepth[22];
+		height |= pngHeader[22];
 		height <<= 8;
-		height |= bitDepth[23];
+		height |= pngHeader[23];
 		UnityEngine.Debug.Log("NEW SIZE PNG\nWidth: " + width + "\nHeight: " + height);
 		photoSizerStatus = "NEW SIZE PNG\nWidth: " + width.ToString() + "\nHeight: " + height.ToString();
 		SizeThePhoto(width, height, imagePath);

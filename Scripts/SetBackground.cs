@@ -179,9 +179,9 @@ public class SetBackground : MonoBehaviour {
 			thisTexture2D = null;
 			// The limit counts original and photo backgrounds together against maxNumPhotoBgs; for
 			// example 3 originals plus 2 photos against a max of 5 is refused.
-			int bgsPossibleCount = localSaver.numActiveOriginalBackgrounds + localSaver.currNumPhotoBgs;
-			if (bgsPossibleCount >= localSaver.maxNumPhotoBgs) {
-				Debug.Log("TOTAL num active backgrounds (original AND photobgs): " + bgsPossibleCount + " and max num is: " + localSaver.maxNumPhotoBgs);
+			int totalBgCount = localSaver.numActiveOriginalBackgrounds + localSaver.currNumPhotoBgs;
+			if (totalBgCount >= localSaver.maxNumPhotoBgs) {
+				Debug.Log("TOTAL num active backgrounds (original AND photobgs): " + totalBgCount + " and max num is: " + localSaver.maxNumPhotoBgs);
 				// This early return leaves midGuiProcess set and buttons deactivated;
 				// TooManyBackgrounds is the path that must restore them.
 				localDeleteSure.TooManyBackgrounds();
@@ -221,7 +221,7 @@ public class SetBackground : MonoBehaviour {
 			StartCoroutine(HookUpNewPhotoBgLoop());
 		}
 		else {
-			photoBackgroundScript = (PhotoBackground)photoBackgroundGORef.GetComponent<PhotoBackground>();
+			photoBackgroundScript = photoBackgroundGORef.GetComponent<PhotoBackground>();
 			photoBackgroundScript.saveID = localSaver.ReturnNewSaveID();
 			localSaver.Save();
 			photoBackgroundScript.InitializePhotoBg(true);
@@ -531,7 +531,7 @@ public IEnumerator WaitGetPhoto02() {
 IEnumerator EndPhotoPick() {
         photoBackgroundScript.TurnOnRenderers();
 
-        Background newBackground = (Background)photoBackgroundGORef.GetComponent<Background>();
+        Background newBackground = photoBackgroundGORef.GetComponent<Background>();
         newBackground.MakeActive();
                 
         localSaveBg.SaveBackground(photoBackgroundGORef, thisTexture2D);
