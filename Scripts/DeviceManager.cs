@@ -64,11 +64,11 @@ public class DeviceManager : MonoBehaviour {
 	void DetermineDevice(){
 		// Width divided by height, which assumes portrait. For example, 768/1024 gives 0.75
 		// (iPad), 640/960 gives 0.667 (iphone4), and 640/1136 gives 0.563 (iphone5).
-		float theRes = (float)Screen.width/(float)Screen.height;
-		Debug.Log ("screen width: "+Screen.width+" screen height: "+Screen.height+" calculated screen ratio (w/h): "+theRes);
+		float screenRatio = (float)Screen.width/(float)Screen.height;
+		Debug.Log ("screen width: "+Screen.width+" screen height: "+Screen.height+" calculated screen ratio (w/h): "+screenRatio);
 		
 		//this value should be ~.75
-		if(theRes >= 0.7f){
+		if(screenRatio >= 0.7f){
 			Debug.Log ("RUNNING ON IPAD SCREEN RATIO");
 			thisDevice = DeviceManager.deviceTypes.ipad;
 			
@@ -107,7 +107,7 @@ public class DeviceManager : MonoBehaviour {
 				}
 				
 			}
-		}else if(theRes < 0.7f && theRes > 0.6f){
+		}else if(screenRatio < 0.7f && screenRatio > 0.6f){
 			Debug.Log ("RUNNING ON IPHONE4 SCREEN RATIO");
 			thisDevice = DeviceManager.deviceTypes.iphone4;
 			
@@ -231,9 +231,9 @@ public class DeviceManager : MonoBehaviour {
 		HomeManager localHomemanager = GameObject.Find("HomeManager").GetComponent<HomeManager>();		
 		
 		if(thisDevice == DeviceManager.deviceTypes.iphone5){
-			// SetPosition adds an offset, so running this twice moves these objects twice.
-			SetPosition(homeCamera.gameObject, 0f, 0f, -0.1f);
-			SetPosition(gameUICam.gameObject, 0f, 0f, -0.1f);
+			// The offsets add up, so running this twice moves these objects twice.
+			OffsetLocalPosition(homeCamera.gameObject, 0f, 0f, -0.1f);
+			OffsetLocalPosition(gameUICam.gameObject, 0f, 0f, -0.1f);
 			//*SELECT THE HEADERS-- THIS IS TO ELIMINATE ANY POTENTIAL BLUR PLANES THAT WILL GET IN THE WAY
 			GameObject header01 = GameObject.Find("Header_languages");
 			GameObject header02 = GameObject.Find("Header_setbg");
@@ -243,36 +243,35 @@ public class DeviceManager : MonoBehaviour {
 			GameObject header06 = GameObject.Find("Header_select");
 			
 			// Moving the headers up by 100 puts them far outside the view.
-			SetPosition(header01, 0f, 100f, 0f);
-			SetPosition(header02, 0f, 100f, 0f);
-			SetPosition(header03, 0f, 100f, 0f);
-			SetPosition(header04, 0f, 100f, 0f);
-			SetPosition(header05, 0f, 100f, 0f);
-			SetPosition(header06, 0f, 100f, 0f);
+			OffsetLocalPosition(header01, 0f, 100f, 0f);
+			OffsetLocalPosition(header02, 0f, 100f, 0f);
+			OffsetLocalPosition(header03, 0f, 100f, 0f);
+			OffsetLocalPosition(header04, 0f, 100f, 0f);
+			OffsetLocalPosition(header05, 0f, 100f, 0f);
+			OffsetLocalPosition(header06, 0f, 100f, 0f);
 			
 			for(int i = 0; i < localHomemanager.headerGfx.Length; i ++){
-				SetPosition(localHomemanager.headerGfx[i], 0f, .095f, 0f);
+				OffsetLocalPosition(localHomemanager.headerGfx[i], 0f, .095f, 0f);
 			}
 			
 			//*SELECT THE SECTIONS AND RESIZE THEM 
 			GameObject mainNavButtons = GameObject.Find("MAINNAVBUTTONS");
 			
-			SetPosition(mainNavButtons, 0f, -.08f, -.03f);
+			OffsetLocalPosition(mainNavButtons, 0f, -.08f, -.03f);
 			
 			GameObject bottomBlurMasks = GameObject.Find("blurmasks_bottom_parent");
 			GameObject topBlurMasks = GameObject.Find("blurmasks_top_parent");
 			
-			SetPosition(bottomBlurMasks, 0f, -.15f, 0);
-			SetPosition(topBlurMasks, 0f, .091f, 0);
+			OffsetLocalPosition(bottomBlurMasks, 0f, -.15f, 0);
+			OffsetLocalPosition(topBlurMasks, 0f, .091f, 0);
 			
 			GameObject thumbnailScrolllist = GameObject.Find("THUMBSCROLLLIST");
 			GameObject selectPreview = GameObject.Find("SELECTPREVIEWS");
-			SetPosition(thumbnailScrolllist, -.03f, 0f, 0f);
-			SetPosition(selectPreview, .03f, 0f, 0f);
+			OffsetLocalPosition(thumbnailScrolllist, -.03f, 0f, 0f);
+			OffsetLocalPosition(selectPreview, .03f, 0f, 0f);
 			
 			//move the SGAMESLOGO up a bit so it's not so squished
-			Vector3 newLogoPos = new Vector3(327.3521f, 347f, .1582222f);
-			localHomemanager.sGamesLogo.transform.localPosition = newLogoPos;
+			localHomemanager.sGamesLogo.transform.localPosition = new Vector3(327.3521f, 347f, .1582222f);
 			
 		}else if(thisDevice == DeviceManager.deviceTypes.iphone4){
 			
@@ -280,8 +279,7 @@ public class DeviceManager : MonoBehaviour {
 			// The iPad branch assumes the list is present.
 			if(GameObject.Find("SCROLLLISTSELECT") != null){
 				GameObject selectScrollList = GameObject.Find("SCROLLLISTSELECT");
-				Vector3 newPosV3 = new Vector3(selectScrollList.transform.localPosition.x, -.47f, selectScrollList.transform.localPosition.z);
-				selectScrollList.transform.localPosition = newPosV3;
+				selectScrollList.transform.localPosition = new Vector3(selectScrollList.transform.localPosition.x, -.47f, selectScrollList.transform.localPosition.z);
 			}
 			
 			
@@ -295,8 +293,7 @@ public class DeviceManager : MonoBehaviour {
 		
 
 			
-			Vector3 newSetBgSpiderScale = new Vector3(.1f, .1f, .1f);
-			localHomemanager.pickBgPreviewSpider.transform.localScale = newSetBgSpiderScale;
+			localHomemanager.pickBgPreviewSpider.transform.localScale = new Vector3(.1f, .1f, .1f);
 			
 			GameObject selectScrollList = GameObject.Find("SCROLLLISTSELECT");
 			Vector3 newPosV3 = new Vector3(selectScrollList.transform.localPosition.x, -.45f, selectScrollList.transform.localPosition.z);
@@ -318,13 +315,12 @@ public class DeviceManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Adds the offsets to the current local position. The first parameter hides
-	/// Component.gameObject inside this method.
+	/// Adds the offsets to the current local position.
 	/// </summary>
-	void SetPosition(GameObject gameObject, float changeX, float changeY, float changeZ){
-		Vector3 oldV3 = gameObject.transform.localPosition;
+	void OffsetLocalPosition(GameObject target, float changeX, float changeY, float changeZ){
+		Vector3 oldV3 = target.transform.localPosition;
 		Vector3 newV3 = new Vector3(oldV3.x + changeX, oldV3.y + changeY, oldV3.z + changeZ);
-		gameObject.transform.localPosition = newV3;
+		target.transform.localPosition = newV3;
 	}
 	
 	

@@ -7,7 +7,7 @@ public class GodRay : MonoBehaviour {
 	public bool onlyChangeAlpha;	
 	public bool thisIsFuzzDot;
 	public tk2dSprite thisSprite;
-	[System.NonSerialized] public float adjustFuzDotSize = 1;
+	[System.NonSerialized] public float adjustFuzzDotSize = 1;
 	
 	private Tk2DHelper localTk2DHelper;
 	private GodRayTrigger godRayTriggerScript;
@@ -137,21 +137,19 @@ public class GodRay : MonoBehaviour {
 	/// Maps 0..1 to a triangle: 0.25 gives 0.5, 0.5 gives the peak of 1, 0.75 gives 0.5 again.
 	/// </summary>
 	private void AdjustGodRayViaPercent (float percentAdjust) {
-		float newPrecentAdjust;
+		float newPercentAdjust;
 		if (percentAdjust < 0.5f) {
-			newPrecentAdjust = Mathf.Lerp(0, 1, percentAdjust * 2);
+			newPercentAdjust = Mathf.Lerp(0, 1, percentAdjust * 2);
 		} else {
-			newPrecentAdjust = Mathf.Lerp(1, 0, (percentAdjust - 0.5f) * 2);
+			newPercentAdjust = Mathf.Lerp(1, 0, (percentAdjust - 0.5f) * 2);
 		}
 		if (!onlyChangeAlpha) {
-			float xVal = Mathf.Lerp(minXscale, (maxXscale * adjustMaxXScale * adjustFuzDotSize), newPrecentAdjust);
-			float yVal = Mathf.Lerp(minYscale, (maxYscale * adjustMaxYScale * adjustFuzDotSize), newPrecentAdjust);
-			Vector3 scaleAdjust = new Vector3(xVal, yVal, zScale);
-			thisSprite.scale = scaleAdjust;
+			float xVal = Mathf.Lerp(minXscale, (maxXscale * adjustMaxXScale * adjustFuzzDotSize), newPercentAdjust);
+			float yVal = Mathf.Lerp(minYscale, (maxYscale * adjustMaxYScale * adjustFuzzDotSize), newPercentAdjust);
+			thisSprite.scale = new Vector3(xVal, yVal, zScale);
 		}
-		float alphaAdjust = Mathf.Lerp(0, maxAlpha, newPrecentAdjust);
-		Color colorAdjust = new Color(1.0f, 1.0f, 1.0f, alphaAdjust);
-		thisSprite.color = colorAdjust;
+		float alphaAdjust = Mathf.Lerp(0, maxAlpha, newPercentAdjust);
+		thisSprite.color = new Color(1.0f, 1.0f, 1.0f, alphaAdjust);
 	}
 	
 	private void StartRotationLoop () {

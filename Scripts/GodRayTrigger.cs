@@ -30,7 +30,7 @@ public class GodRayTrigger : MonoBehaviour {
 	private float maxLogoAudioPitch = 1.3f;
 	
 	private float minTimeOfMove = 2;
-	private float maxTimeOFMove = 5;
+	private float maxTimeOfMove = 5;
 	/// <summary>
 	/// The first move always takes 6 seconds; later moves pick 2 to 5 seconds.
 	/// </summary>
@@ -47,8 +47,7 @@ public class GodRayTrigger : MonoBehaviour {
 		lengthOfTrigger = thisBoxCollider.size.x - adjustLengthTweak;
 		startV3 = gameObject.transform.localPosition;
 
-		Vector3 moveByV3 = new Vector3 (amountToMoveX, 0, 0);
-		StartCoroutine(FirstTimeMoveBackAndForth(moveByV3));
+		StartCoroutine(FirstTimeMoveBackAndForth(new Vector3 (amountToMoveX, 0, 0)));
 	}
 	
 
@@ -59,7 +58,6 @@ public class GodRayTrigger : MonoBehaviour {
 			myEZAnimPos = null;
 			
 			isMovingBackAndForth = true;
-			Vector3 moveByV3 = new Vector3 (amountToMoveX, 0, 0);
 			transform.localPosition = startV3;
 			// A zero move time skips the audio and first wait and goes straight to the random
 			// delay before the next sweep.
@@ -94,7 +92,7 @@ public class GodRayTrigger : MonoBehaviour {
 		if (isMovingBackAndForth && homePanelActive) {
 			// Shorter moves give a higher pitch: a 2 s move gives 0 and pitch 1.3, a 5 s move
 			// gives 0.6 and pitch about 0.88.
-			float percentTimeOfMove = (lastTimeOfMove - minTimeOfMove) / maxTimeOFMove;
+			float percentTimeOfMove = (lastTimeOfMove - minTimeOfMove) / maxTimeOfMove;
 			if (percentTimeOfMove < 0) {
 				percentTimeOfMove = 0;
 			} else if (percentTimeOfMove > 1) {
@@ -111,7 +109,7 @@ public class GodRayTrigger : MonoBehaviour {
 			yield return new WaitForSeconds (lastTimeOfMove * (1 - percentOfMoveBeforePlayAudio));
 			
 			if (isMovingBackAndForth) {
-				timeOfMove = Random.Range (	minTimeOfMove, maxTimeOFMove);
+				timeOfMove = Random.Range (	minTimeOfMove, maxTimeOfMove);
 				
 				float delayTime = Random.Range (minDelayMove, maxDelayMove);
 				yield return new WaitForSeconds (delayTime);
@@ -120,12 +118,10 @@ public class GodRayTrigger : MonoBehaviour {
 				// can go either way.
 				if (MathHelpers.CoinFlip()) {
 					transform.localPosition = leftPosV3;
-					Vector3 moveByV3 = new Vector3 (amountToMoveX, 0, 0);
-					MoveBackAndForth(moveByV3);
+					MoveBackAndForth(new Vector3 (amountToMoveX, 0, 0));
 				} else {
 					transform.localPosition = rightPosV3;
-					Vector3 moveByV3 = new Vector3 (-amountToMoveX, 0, 0);
-					MoveBackAndForth(moveByV3);
+					MoveBackAndForth(new Vector3 (-amountToMoveX, 0, 0));
 				}
 			}
 		}

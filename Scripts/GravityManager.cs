@@ -131,7 +131,7 @@ public class GravityManager : MonoBehaviour {
 		// when the device is flat; the face up/down test reads the shaken reading itself.
 		if (iPhoneInput.acceleration.sqrMagnitude > amountToShake) {
 			currAcceleration = Input.acceleration;
-			if (currAcceleration.z + 0.2f >= 1f || currAcceleration.z - 0.2f <= -1f) {
+			if (currAcceleration.z + facingDownUpDelta >= 1f || currAcceleration.z - facingDownUpDelta <= -1f) {
 				deviceCurrentlyLevel = true;
 			} else {
 				deviceCurrentlyLevel = false;

@@ -110,12 +110,12 @@ public GameObject homeSpider;
 
 					for( int j = 0; j < furRecluseWolfObjsGame[i].renderer.materials.Length; j++ ){
 
-						string outString = furRecluseWolfObjsGame[i].renderer.materials[j].name;
+						string materialName = furRecluseWolfObjsGame[i].renderer.materials[j].name;
 
-						if( outString == "recl_map (Instance)" ){
+						if( materialName == "recl_map (Instance)" ){
 							Debug.Log( "SWAP MENU RECLUSE TO FUR" );
 							mats[j] = furRecluseMaterial;
-						} else if( outString == "lycosa_tarantula_diff (Instance)" ){
+						} else if( materialName == "lycosa_tarantula_diff (Instance)" ){
 							Debug.Log( "SWAP MENU WOLF SPIDER TO FUR" );
 							mats[j] = furWolfMaterial;
 						} else {

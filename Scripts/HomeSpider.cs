@@ -207,7 +207,6 @@ private HomeManager localHomeManager;
 			}
 			
 			swipeDist = MathHelpers.AbsoluteDelta( initialTouchV3.x, nowCurrPtrV3.x );
-			Vector3 newRotation = new Vector3( swipeDist * touchSwipeMultiplier, 0, 0 );
 
 			
 			
@@ -366,11 +365,9 @@ private HomeManager localHomeManager;
 	
 	private float ReturnAnimWalkSpeed( bool slowSpeedNotFast ){
 		if( slowSpeedNotFast ){
-			float slowSpeed = Random.Range( minWalkSpeedSlow, maxWalkSpeedSlow );
-			return slowSpeed;
+			return Random.Range( minWalkSpeedSlow, maxWalkSpeedSlow );
 		}
-		float fastSpeed = Random.Range( minWalkSpeedFast, maxWalkSpeedFast );
-		return fastSpeed;
+		return Random.Range( minWalkSpeedFast, maxWalkSpeedFast );
 	}
 
 

@@ -268,7 +268,7 @@ public class LoaderScript01 : MonoBehaviour {
 		AnimatePosition.Do (logoGameObject, EZAnimation.ANIM_MODE.To, finalLogoPos, EZAnimation.quarticOut, 1f, 1f, null, null);
 		AnimateScale.Do (logoGameObject, EZAnimation.ANIM_MODE.To, finalLogoSize, EZAnimation.quarticOut, 1f, 1f, null, null);
 		
-		GodRayTrigger localGodRayTrigger = GameObject.Find("godraytrigger").GetComponent<GodRayTrigger>() as GodRayTrigger;
+		GodRayTrigger localGodRayTrigger = GameObject.Find("godraytrigger").GetComponent<GodRayTrigger>();
 		localGodRayTrigger.adjustMaxXScale = 0.4f;
 		localGodRayTrigger.adjustMaxYScale = 0.4f;
 
@@ -276,7 +276,7 @@ public class LoaderScript01 : MonoBehaviour {
 		
 		// HomeManager is known to exist here because FullyLoaded only starts StartHome once it was
 		// found.
-		HomeManager homeManager = GameObject.Find("HomeManager").GetComponent<HomeManager>() as HomeManager;
+		HomeManager homeManager = GameObject.Find("HomeManager").GetComponent<HomeManager>();
 		homeManager.ActivateArrowButtons();
 		
 		yield return new WaitForSeconds(1f);
@@ -442,7 +442,7 @@ public class LoaderScript01 : MonoBehaviour {
 		
 		//@hackish way to adust the overall dust size
 		for(int i = 0; i < fuzzDotsArray.Length; i++){
-			fuzzDotsArray[i].adjustFuzDotSize = adjustFuzzDotSize;
+			fuzzDotsArray[i].adjustFuzzDotSize = adjustFuzzDotSize;
 		}
     }
 }

@@ -4,8 +4,7 @@ public static class MathHelpers
 {
 	public static Vector3 ReturnMultipliedV3(Vector3 originalV3, float multiplyX, float multiplyY, float multiplyZ)
 	{
-		Vector3 multipliedV3 = new Vector3(originalV3.x * multiplyX, originalV3.y * multiplyY, originalV3.z * multiplyZ);
-		return multipliedV3;
+		return new Vector3(originalV3.x * multiplyX, originalV3.y * multiplyY, originalV3.z * multiplyZ);
 	}
 
 	/// <summary>
@@ -121,8 +120,7 @@ public static class MathHelpers
 	/// </summary>
 	public static float CalculateRatio(float a, float b, float x)
 	{
-		float numToReturn = (b / a) * x;
-		return numToReturn;
+		return (b / a) * x;
 	}
 
 	public static float ReturnSpeed(float distance, float time)
@@ -192,8 +190,7 @@ public static class MathHelpers
 	public static int RandomInt(int intOne, int intTwo)
 	{
 		// The +1 makes intTwo reachable, because the int Random.Range excludes its max.
-		int randomInt = Random.Range(intOne, intTwo + 1);
-		return randomInt;
+		return Random.Range(intOne, intTwo + 1);
 	}
 
 
@@ -229,9 +226,7 @@ public static class MathHelpers
 		float targetAdjusted = targetValue - origMin;  // Gets rid of any high or low "Normalizing".  IE, if the targetValue is 500, and our MinMax is 500-1500, we get rid of the low number, so the minMax now becomes 0,1000, instead of 500,1500. 
 		float proportion = targetAdjusted / originalMinMaxDiff;
 		float clampedDiff = AbsoluteDelta(clampedMin, clampedMax);
-		float clampedNumReturn = (proportion * clampedDiff) + clampedMin;
-
-		return clampedNumReturn;
+		return (proportion * clampedDiff) + clampedMin;
 	}
 
 	/// <summary>
@@ -304,8 +299,7 @@ public static class MathHelpers
 			finalZ = startingV3.z;
 		}
 
-		Vector3 percentPointV3 = new Vector3(finalX, finalY, finalZ);
-		return percentPointV3;
+		return new Vector3(finalX, finalY, finalZ);
 	}
 
 	/// <summary>
@@ -620,16 +614,16 @@ public static class MathHelpers
 
 		//		IE:  we are 1/10th of the way to app value: If we are looking for 200 and we have 1000, we are 1/10 of the way there.
 
-		float realNumberPercent = secondGroupDist * percentageOfFilledRemap;
+		float distAlongGroupB = secondGroupDist * percentageOfFilledRemap;
 
 		// The distance is unsigned, so the B direction decides whether to add it or subtract it.
 		if (firstNumGroupB > secondNumGroupB)
 		{
-			return firstNumGroupB - realNumberPercent;
+			return firstNumGroupB - distAlongGroupB;
 		}
 		else if (firstNumGroupB < secondNumGroupB)
 		{
-			return firstNumGroupB + realNumberPercent;
+			return firstNumGroupB + distAlongGroupB;
 		}
 		Debug.Log("firstNumGroupB and secondNumGroupB are equivilant.  Returning firstNumGroupB");
 		return firstNumGroupB;

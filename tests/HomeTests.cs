@@ -90,7 +90,7 @@ public class HomeTests
 		Assert.Equal("DE", Harness.Find<Saver>("Saver").currLanguageCode);
 		Assert.Equal("DE", Harness.Find<PanelSettings>("PANEL_SETTINGS").flagIcon_anim.CurrentClip);
 		Assert.Equal("DE01", Harness.Find<LoaderScript01>("LoaderScript01").mainLogoAnim01.CurrentClip);
-		Assert.All(Harness.Find<LoaderScript01>("LoaderScript01").fuzzDotsArray, dot => Assert.Equal(0.2f, dot.adjustFuzDotSize));
+		Assert.All(Harness.Find<LoaderScript01>("LoaderScript01").fuzzDotsArray, dot => Assert.Equal(0.2f, dot.adjustFuzzDotSize));
 		Header header = Harness.Find<Header>("Header_settings");
 		Assert.False(header.headerGfx.active);
 		Assert.True(header.headerFont.renderer.enabled);
