@@ -5,7 +5,7 @@ namespace Rennevio {
 		/// <summary>
 		/// Both operations ignore their input and always return null; callers must handle null.
 		/// </summary>
-		public byte[] Decrypt(byte[] str) { return null; }
-		public byte[] Encrypt(byte[] str) { return null; }
+		public byte[] Decrypt(byte[] data) { return null; }
+		public byte[] Encrypt(byte[] data) { return null; }
 	}
 }

@@ -1,7 +1,6 @@
 namespace Rennevio {
 	
 	public class EncryptionOptions {
-		public EncryptionOptions() { }
 		
 		/// <summary>
 		/// BITS256 is the first member, so default(AESBits) is BITS256.

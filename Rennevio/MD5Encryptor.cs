@@ -1,11 +1,10 @@
 namespace Rennevio {
 	
 	public class MD5Encryptor {
-		public MD5Encryptor() { }
 		/// <summary>
 		/// Always returns an empty string, whatever the input, including null.
 		/// </summary>
-		public string GetMD5(string md5) {
+		public string GetMD5(string text) {
 			return "";
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CornerButton : MonoBehaviour {
 	
-	// easyTouch components
+	// EZ GUI components
 	private UIButton thisButton;
 	private Camera thisButtonsCamera;
 	
@@ -19,7 +19,7 @@ public class CornerButton : MonoBehaviour {
 		thisButton.renderCamera = thisButtonsCamera;
 	}
 	
-	// handles easyTouch button firing
+	// handles EZ GUI button firing
 	void CornerButtonFired(ref POINTER_INFO ptr)
 	{
 		// Presses are ignored while the level is not active, so a release then also sends no false

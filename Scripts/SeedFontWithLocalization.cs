@@ -8,8 +8,6 @@ public class SeedFontWithLocalization : MonoBehaviour {
 
 	public string localizationCode;
 	public SysFontText theSysFont;
-	
-	private string stringToPass;
 
 	void OnEnable()
     {
@@ -40,8 +38,7 @@ public class SeedFontWithLocalization : MonoBehaviour {
 		// The key is checked only for null, so an empty key is still passed to Language.Get.
 		if(localizationCode != null)
 		{
-			stringToPass = Language.Get(localizationCode);
-			theSysFont.Text = stringToPass;
+			theSysFont.Text = Language.Get(localizationCode);
 
 		}
 	}
