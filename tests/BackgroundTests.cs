@@ -1,4 +1,4 @@
-// The backgrounds (issue 7): pick one, add a photo (sized, textured, saved, rotated), too many
+// The backgrounds: pick one, add a photo (sized, textured, saved, rotated), too many
 // backgrounds, delete a photo and a built-in one, restored at launch; then the rules they rest on:
 // the size limit and resize passes, the orientation and squarish cases, unique save IDs, and the
 // count of backgrounds that decides the delete buttons and the warning.

@@ -1,4 +1,4 @@
-// Issue 3: the home screen's panels, play/home button, language, slide-ins, instructions, credits,
+// The home screen's panels, play/home button, language, slide-ins, instructions, credits,
 // home spider, god rays and flare.
 using System.Linq;
 using Host;

@@ -1,4 +1,4 @@
-// Issue 2: the launch to the home screen, and the saver and device rules it rests on.
+// The launch to the home screen, and the saver and device rules it rests on.
 using System.IO;
 using Host;
 using UnityEngine;

@@ -1,7 +1,6 @@
-// The prank level (issue 4): one test a job, played from the home screen through the frame step and
+// The prank level: one test a job, played from the home screen through the frame step and
 // the device's input, then the rules they rest on: the corner count and the end-once guard, the
-// screen points and walls, the spawn from unlocked species, the gravity reading and the shake test,
-// and the slips mended on these paths.
+// screen points and walls, the spawn from unlocked species, the gravity reading and the shake test.
 using System;
 using System.Collections.Generic;
 using System.Linq;

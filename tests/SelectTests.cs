@@ -1,4 +1,4 @@
-// Issue 6: choosing a species, its info, buying a locked one from the unpaid store, restoring.
+// Choosing a species, its info, buying a locked one from the unpaid store, restoring.
 using Host;
 using U3DXT.iOS.IAP;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The settings panel (issue 5): toggles by tap and by swipe, the four sliders, the two warnings, the
+// The settings panel: toggles by tap and by swipe, the four sliders, the two warnings, the
 // settings kept across launches and read by the level; then the rules they rest on.
 using System.Linq;
 using Host;
